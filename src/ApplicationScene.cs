@@ -113,6 +113,7 @@ public class ApplicationScene : WJApplication
         });
         MTHelper.Init("YOUR_MT_APP_ID", "YOUR_MT_APP_KEY");
         PUtils.SetLogin();
+        PUtils.InitABType();
     }
 
 

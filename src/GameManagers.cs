@@ -345,7 +345,7 @@ public class GameManagers : MonoBehaviour
 
     public float GetCubeSpeed (int id)
     {
-        if (SpeedTemplate.Dic ().ContainsKey (id.ToString ()) && PUtils.GetGameABTeam () == PUtils.GameABTeam.DefficA) {
+        if (SpeedTemplate.Dic ().ContainsKey (id.ToString ()) && PUtils.GetGameABTeam () == PUtils.GameABTeam.NormalA) {
             return SpeedTemplate.Tem (id.ToString ()).speed;
         } else if (SpeedHardTemplate.Dic ().ContainsKey (id.ToString ()) && PUtils.GetGameABTeam () == PUtils.GameABTeam.DefficB) {
             return SpeedHardTemplate.Tem (id.ToString ()).speed;
@@ -503,7 +503,7 @@ public class GameManagers : MonoBehaviour
     public int GetSphereBaseScore ()
     {
         string key = string.Format ("Card{0:D3}", GetGameLevel ());
-        if (PUtils.GetGameABTeam () == PUtils.GameABTeam.DefficA) {
+        if (PUtils.GetGameABTeam () == PUtils.GameABTeam.NormalA) {
             return GameCardTemplate.Tem (key).score;
         } else {
             return GameCardHardTemplate.Tem (key).score;

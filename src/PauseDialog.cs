@@ -64,7 +64,7 @@ public class PauseDialog : MonoBehaviour
         if (goGameState)
         {
             StateBase baseState = goGameState.GetComponentInChildren<StateBase>();
-            if (baseState && baseState.GetGameStateType() == GameStateType.normalState && !baseState.mGameOver)
+            if (baseState && baseState.GetGameStateType() == StateBase.GameStateType.normalState && !baseState.mGameOver)
                 return true;
         }
         return false;

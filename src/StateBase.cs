@@ -25,6 +25,8 @@ public abstract class StateBase : MonoBehaviour
 
     public bool mGameOver = false;
 
+    public enum GameStateType { startState, normalState, reviveState, guidStep1, guidStep2, guidStep3, guidStep4 }
+
     #region <Virtual method>
 	
 	public abstract GameStateType GetGameStateType();
@@ -209,7 +211,7 @@ public abstract class StateBase : MonoBehaviour
         string backName = "Background_001";
         string levelKey = string.Format("Card{0:D3}", GameManagers.instance.GetGameLevel());
         if (GameCardTemplate.Dic().ContainsKey(levelKey) &&
-                PUtils.GetGameABTeam() == PUtils.GameABTeam.DefficA
+                PUtils.GetGameABTeam() == PUtils.GameABTeam.NormalA
            ){
             backName = GameCardTemplate.Tem(levelKey).background;
         } else if (GameCardHardTemplate.Dic().ContainsKey(levelKey) &&
