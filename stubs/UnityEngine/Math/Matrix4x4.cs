@@ -1,0 +1,137 @@
+// Stand-in for UnityEngine.Matrix4x4: 4x4 transform matrices as Unity documents them (column vectors, mRowColumn).
+namespace UnityEngine
+{
+    public partial struct Matrix4x4
+    {
+        public float m00, m10, m20, m30;
+        public float m01, m11, m21, m31;
+        public float m02, m12, m22, m32;
+        public float m03, m13, m23, m33;
+
+        public static Matrix4x4 zero => new Matrix4x4();
+
+        public static Matrix4x4 identity
+        {
+            get
+            {
+                Matrix4x4 m = new Matrix4x4();
+                m.m00 = m.m11 = m.m22 = m.m33 = 1f;
+                return m;
+            }
+        }
+
+        /// <summary>Element at row, column.</summary>
+        public float this[int row, int column]
+        {
+            get => this[row + column * 4];
+            set => this[row + column * 4] = value;
+        }
+
+        /// <summary>Element by index in column order (row + column * 4).</summary>
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
+                    case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
+                    case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
+                    case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
+                    default: throw new System.IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
+                    case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
+                    case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
+                    case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
+                    default: throw new System.IndexOutOfRangeException("Invalid matrix index!");
+                }
+            }
+        }
+
+        /// <summary>Translation, then rotation, then scale applied to a point (scale first).</summary>
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            Vector3 c0 = q * new Vector3(s.x, 0f, 0f), c1 = q * new Vector3(0f, s.y, 0f), c2 = q * new Vector3(0f, 0f, s.z);
+            Matrix4x4 m = new Matrix4x4();
+            m.m00 = c0.x; m.m10 = c0.y; m.m20 = c0.z;
+            m.m01 = c1.x; m.m11 = c1.y; m.m21 = c1.z;
+            m.m02 = c2.x; m.m12 = c2.y; m.m22 = c2.z;
+            m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
+            m.m33 = 1f;
+            return m;
+        }
+
+        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
+
+        public Vector3 MultiplyPoint(Vector3 p)
+        {
+            Vector3 r = MultiplyPoint3x4(p);
+            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+            return r / w;
+        }
+
+        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
+            m00 * p.x + m01 * p.y + m02 * p.z + m03,
+            m10 * p.x + m11 * p.y + m12 * p.z + m13,
+            m20 * p.x + m21 * p.y + m22 * p.z + m23);
+
+        public Vector3 MultiplyVector(Vector3 v) => new Vector3(
+            m00 * v.x + m01 * v.y + m02 * v.z,
+            m10 * v.x + m11 * v.y + m12 * v.z,
+            m20 * v.x + m21 * v.y + m22 * v.z);
+
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+        {
+            Matrix4x4 m = new Matrix4x4();
+            for (int r = 0; r < 4; r++)
+                for (int c = 0; c < 4; c++)
+                    m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
+            return m;
+        }
+
+        public static Vector4 operator *(Matrix4x4 a, Vector4 v) => new Vector4(
+            a.m00 * v.x + a.m01 * v.y + a.m02 * v.z + a.m03 * v.w,
+            a.m10 * v.x + a.m11 * v.y + a.m12 * v.z + a.m13 * v.w,
+            a.m20 * v.x + a.m21 * v.y + a.m22 * v.z + a.m23 * v.w,
+            a.m30 * v.x + a.m31 * v.y + a.m32 * v.z + a.m33 * v.w);
+
+        /// <summary>The inverse (zero when the matrix is singular, as in Unity).</summary>
+        public Matrix4x4 inverse
+        {
+            get
+            {
+                // Gauss-Jordan elimination with partial pivoting.
+                Matrix4x4 a = this, inv = identity;
+                for (int c = 0; c < 4; c++)
+                {
+                    int pivot = c;
+                    for (int r = c + 1; r < 4; r++)
+                        if (Mathf.Abs(a[r, c]) > Mathf.Abs(a[pivot, c]))
+                            pivot = r;
+                    if (Mathf.Abs(a[pivot, c]) < 1e-12f)
+                        return zero;
+                    for (int k = 0; k < 4; k++)
+                    {
+                        float t = a[c, k]; a[c, k] = a[pivot, k]; a[pivot, k] = t;
+                        t = inv[c, k]; inv[c, k] = inv[pivot, k]; inv[pivot, k] = t;
+                    }
+                    float d = a[c, c];
+                    for (int k = 0; k < 4; k++) { a[c, k] /= d; inv[c, k] /= d; }
+                    for (int r = 0; r < 4; r++)
+                    {
+                        if (r == c) continue;
+                        float f = a[r, c];
+                        for (int k = 0; k < 4; k++) { a[r, k] -= f * a[c, k]; inv[r, k] -= f * inv[c, k]; }
+                    }
+                }
+                return inv;
+            }
+        }
+    }
+}
