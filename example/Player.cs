@@ -1,0 +1,74 @@
+// What a player does, as the example's commands and the tests use it: touches at screen points or on named objects,
+// time passing, focus and the back key; each runs the frames it takes.
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Player
+{
+    const int DragFrames = 5;
+
+    public static Vector2 Centre => new Vector2(Screen.width / 2f, Screen.height / 2f);
+
+    public static void Tap(Vector2 at)
+    {
+        StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Began));
+        StandIn.Frame();
+        StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Ended));
+        StandIn.Frame();
+    }
+
+    public static void Drag(Vector2 from, Vector2 by)
+    {
+        StandIn.SetTouches(StandIn.MakeTouch(0, from, TouchPhase.Began));
+        StandIn.Frame();
+        Vector2 step = by / DragFrames, at = from;
+        for (int i = 0; i < DragFrames; i++)
+        {
+            at += step;
+            StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Moved, step));
+            StandIn.Frame();
+        }
+        StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Ended));
+        StandIn.Frame();
+    }
+
+    // Where the active object named so shows on the screen, through the camera that renders its layer; null if none.
+    public static Vector2? ScreenPointOf(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null) return null;
+        Camera cam = Camera.main;
+        if (cam == null || (cam.cullingMask & (1 << go.layer)) == 0)
+            foreach (Camera c in Camera.allCameras)
+                if ((c.cullingMask & (1 << go.layer)) != 0) { cam = c; break; }
+        if (cam == null) return null;
+        return cam.WorldToScreenPoint(go.transform.position);
+    }
+
+    // Runs one command line; returns an error text, or null when it ran.
+    public static string Run(string line)
+    {
+        string[] w = line.Trim().Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+        Vector2? at = w.Length > 1 ? ScreenPointOf(w[1]) : null;
+        float dx = 0, dy = 0;
+        switch (w[0])
+        {
+            case "tap" when w.Length == 1: Tap(Centre); return null;
+            case "click" when w.Length == 2: if (at == null) return "no object " + w[1]; Tap(at.Value); return null;
+            case "drag" when w.Length == 4 && Num(w[2], out dx) && Num(w[3], out dy):
+                if (at == null) return "no object " + w[1];
+                Drag(at.Value, new Vector2(dx, dy));
+                return null;
+            case "wait" when w.Length == 2 && Num(w[1], out float seconds): StandIn.Frames(seconds); return null;
+            case "focus" when w.Length == 2 && (w[1] == "on" || w[1] == "off"): StandIn.SendFocus(w[1] == "on"); StandIn.Frame(); return null;
+            case "key" when w.Length == 2 && w[1] == "escape": StandIn.SetKeyUp(KeyCode.Escape); StandIn.Frame(); return null;
+            default: return "unknown command: " + line;
+        }
+    }
+
+    static bool Num(string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
+
+    // What the screen shows after a command.
+    public static string Describe() => "scene: " + SceneManager.GetActiveScene().name;
+}
