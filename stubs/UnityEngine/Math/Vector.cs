@@ -97,6 +97,13 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
+        /// <summary>v without its part along planeNormal.</summary>
+        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal)
+        {
+            float n = Dot(planeNormal, planeNormal);
+            return n < Mathf.Epsilon ? v : v - planeNormal * (Dot(v, planeNormal) / n);
+        }
+
         /// <summary>Unsigned angle in degrees, 0 when either vector is (near) zero.</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {
