@@ -33,6 +33,14 @@ public static class Player
         StandIn.Frame();
     }
 
+    // The app going to the background (focus lost, then paused) or coming back (resumed, then focused).
+    public static void Focus(bool on)
+    {
+        if (on) { StandIn.SendPause(false); StandIn.SendFocus(true); }
+        else { StandIn.SendFocus(false); StandIn.SendPause(true); }
+        StandIn.Frame();
+    }
+
     // Where the active object named so shows on the screen, through the camera that renders its layer; null if none.
     public static Vector2? ScreenPointOf(string name)
     {
@@ -61,7 +69,7 @@ public static class Player
                 Drag(at.Value, new Vector2(dx, dy));
                 return null;
             case "wait" when w.Length == 2 && Num(w[1], out float seconds): StandIn.Frames(seconds); return null;
-            case "focus" when w.Length == 2 && (w[1] == "on" || w[1] == "off"): StandIn.SendFocus(w[1] == "on"); StandIn.Frame(); return null;
+            case "focus" when w.Length == 2 && (w[1] == "on" || w[1] == "off"): Focus(w[1] == "on"); return null;
             case "key" when w.Length == 2 && w[1] == "escape": StandIn.SetKeyUp(KeyCode.Escape); StandIn.Frame(); return null;
             default: return "unknown command: " + line;
         }

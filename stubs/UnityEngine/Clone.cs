@@ -1,6 +1,7 @@
 // Stand-in for Unity's Instantiate: copies an object tree with its serialized fields, pointing references at the copies.
 // User classes copy public and [SerializeField] fields; stand-in classes (this assembly) copy every field not
-// [NonSerialized]. Delegates are never copied; references to objects inside the copied tree go to their copies.
+// [NonSerialized]. Arrays, lists, [Serializable] classes and stand-in classes are copied deeply, delegates never;
+// references to objects inside the copied tree go to their copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -99,7 +100,8 @@ namespace UnityEngine
                 foreach (object item in (IList)v) { object e = CopyValue(item, map, standIn, depth); copy.Add(e == Skip ? null : e); }
                 return copy;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && !(v is IEnumerable) && depth < 10)
+            if ((type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == typeof(Object).Assembly)
+                && !(v is Delegate) && !(v is IEnumerable) && depth < 10)
             {
                 object copy = NewInstance(type);
                 CopyFields(v, copy, map, depth + 1);

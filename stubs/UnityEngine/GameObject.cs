@@ -62,13 +62,14 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { T[] all = Collect<T>(false, true, false); return all.Length > 0 ? all[0] : default; }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => Collect<T>(false, true, includeInactive);
 
-        // This object's components, then (children) each descendant depth first or (parents) each ancestor.
+        // This object's components, then (children) each descendant depth first or (parents) each ancestor; searching
+        // children or parents skips inactive objects unless asked.
         T[] Collect<T>(bool children, bool parents, bool includeInactive)
         {
             var list = new List<T>();
             void Add(GameObject go)
             {
-                if (go != this && !includeInactive && !go.activeInHierarchy) return;
+                if ((children || parents) && !includeInactive && !go.activeInHierarchy) return;
                 foreach (Component c in go.m_components) if (c is T t) list.Add(t);
             }
             if (children) Walk(this, Add);
