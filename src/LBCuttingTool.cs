@@ -120,7 +120,7 @@ public class LBCuttingTool : MonoBehaviour
             // fall freely and are destroyed after DiscardDelay.
             if (IsAutoDiscard && GetComponent<Rigidbody>().mass <= DiscardMinMass)
             {
-                Vector3 wpos = transform.localToWorldMatrix.MultiplyPoint(mCutForceDir);
+                Vector3 wpos = transform.localToWorldMatrix.MultiplyVector(mCutForceDir);
                 GetComponent<Rigidbody>().AddForce((wpos + DiscardForceDir) * DiscardForceScale * scalemass);
                 GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
                 gameObject.GetComponent<Collider>().isTrigger = !IsCollision;

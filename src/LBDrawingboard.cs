@@ -211,13 +211,13 @@ public class LBDrawingboard : MonoBehaviour
 
     public void DrawLine(Vector3 screenStartPos, Vector3 screenEndPos, Color color, Vector2 scale)
     {
-        // The loop runs Linegap + 1 times and adds the step before drawing. With Linegap 8, stamps
-        // land at 1/8 through 9/8 of the way from start to end.
+        // The loop runs Linegap + 1 times and adds the step after drawing. With Linegap 8, stamps
+        // land at 0/8 through 8/8 of the way from start to end.
         Vector3 ptOffset = (screenEndPos - screenStartPos) / Linegap;
         Vector3 ptLast = screenStartPos;
         for(float i = 0; i <= Linegap; ++i) {
-            ptLast += ptOffset;
             DrawPoint(ptLast, color, scale);
+            ptLast += ptOffset;
         }
     }
 

@@ -342,8 +342,8 @@ public class LBFluidWave : MonoBehaviour {
 		// outward neighbour (+Precision) is the floor ring. Floor normals stay Vector3.up.
 		int normalIndex = 1;
 		for (int i = 0; i<PrecisionCircle;i ++){
-			mNormals[normalIndex] = Vector3.zero;
 			for (int j =0;j<Precision;j ++){
+				mNormals[normalIndex] = Vector3.zero;
 				if(i==0){
 					if(j==Precision-1){
 						mNormals[normalIndex] += Vector3.Cross(mVertices[normalIndex+1-Precision]-mVertices[normalIndex],mVertices[normalIndex+Precision]-mVertices[normalIndex]);

@@ -363,7 +363,7 @@ public class LBScratch : MonoBehaviour
             Vector2 screenPoint = UICamera.currentTouch.pos - delta;
             Vector2 d = delta.normalized;
             int deltaMag = (int)delta.magnitude;
-            for (float i = 0f; i <= deltaMag; i += 8)
+            for (float i = 0f; i <= deltaMag; i += 1)
             {
                 screenPoint = screenPoint + d;
                 if (WJUtils.IsScreenPointHitGameObject(screenPoint, this.HitTarget, true))

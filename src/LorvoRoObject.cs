@@ -149,7 +149,7 @@ public class LorvoRoObject : MonoBehaviour
         ReferencePointRoot.transform.localScale = transform.localScale;
 
         //创建主参考点
-        SoltaRex.AddChild(ReferencePointRoot, new GameObject(s_main_point_name), true);
+        WJUtils.AddChild(ReferencePointRoot, new GameObject(s_main_point_name), true);
 
         //创建边参考点
 		float radius;
@@ -161,7 +161,7 @@ public class LorvoRoObject : MonoBehaviour
         {
             Vector3 pos = new Vector3(Mathf.Cos(radius * loop) * mMesh.bounds.size.x, Mathf.Sin(radius * loop) * mMesh.bounds.size.y, 0.0f);
             GameObject point = new GameObject(s_point_name);
-            SoltaRex.AddChild(ReferencePointRoot, point, true);
+            WJUtils.AddChild(ReferencePointRoot, point, true);
             point.transform.localPosition = pos;
         }
     }

@@ -187,7 +187,7 @@ namespace TORVILOR
 
       Texture2D texture2D = new Texture2D(2, 2, TextureFormat.RGB24, false);
 
-      string text = Path.Combine(Application.streamingAssetsPath, "" + sLastSplashPath + "/" + filename + ".png");
+      string text = Path.Combine(Application.streamingAssetsPath, sLastSplashPath, filename + ".png");
 
       if (text.Contains("://"))
       {

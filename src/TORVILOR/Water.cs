@@ -23,6 +23,7 @@ namespace TORVILOR
         protected Material mMaterial = null;
 
         void Awake() {
+            mMaterial = GetComponent<MeshRenderer>().sharedMaterial;
             ResetMesh();
             ResetWave();
 
@@ -30,7 +31,6 @@ namespace TORVILOR
             // into its own refraction. Depth mode lets the shader read scene depth.
             gameObject.layer = LayerMask.NameToLayer("Water");
             Camera.main.depthTextureMode |= DepthTextureMode.Depth;
-            mMaterial = GetComponent<MeshRenderer>().sharedMaterial;
         }
 
         void OnDestroy() {
