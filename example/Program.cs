@@ -17,7 +17,7 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
-            else if (args[i] == "--eu") InEu = true;
+            else if (args[i] == "--eu") InEu = WJUtils.IsEUPlayerForStandIn = true;
             else if (args[i] == "--screen" && i + 1 < args.Length && args[i + 1].Split('x') is [var w, var h]
                      && int.TryParse(w, out width) && int.TryParse(h, out height)) i++;
             else
