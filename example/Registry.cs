@@ -8,6 +8,7 @@ public static class Registry
 
     public static void RegisterAll()
     {
+        UiAssets.Register();
     }
 
     // Loads the launch scene (holding ApplicationScene and the kept objects) once src/ApplicationScene.cs compiles.

@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// UI jobs U1-U6, U10, U13: loading transition, page base, popups, menus, snapshot panel, jumpy number, small behaviours.
+public class UiTests : IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter log = new StringWriter();
+
+    public UiTests()
+    {
+        Engine.Fresh();
+        LoadingScene.IsLoading = false;
+        WJUtils.HideAds();
+        Console.SetOut(log);
+    }
+
+    public void Dispose() { Console.SetOut(console); }
+
+    string Log => log.ToString();
+
+    // A page scene as the game's own hold it: the NGUI root plus what the test adds.
+    static void LoadUiScene(string name, Action more = null)
+    {
+        StandIn.RegisterScene(name, () => { NguiRoot.Build(); more?.Invoke(); });
+        StandIn.LoadFirstScene(name);
+        StandIn.Frame();
+    }
+
+    static void Click(string name) { Player.Tap(Player.ScreenPointOf(name).Value); }
+
+    [Fact]
+    public void U1_LoadingScene_GotoScene_FadesThroughBlankSceneToTarget()
+    {
+        LoadUiScene("Home", () => new GameObject("HomeThing"));
+        StandIn.RegisterScene("Target", () => new GameObject("TargetThing"));
+
+        LoadingScene.GotoScene("Target");
+        var scenes = new List<string>();
+        float maxAlpha = 0f;
+        for (int i = 0; i < 600 && LoadingScene.IsLoading; i++)
+        {
+            StandIn.Frame();
+            scenes.Add(SceneManager.GetActiveScene().name);
+            GameObject widget = GameObject.Find("LoadingScene/Widget");
+            if (widget != null) maxAlpha = Mathf.Max(maxAlpha, widget.GetComponent<UIWidget>().alpha);
+        }
+
+        Assert.False(LoadingScene.IsLoading);
+        Assert.True(scenes.IndexOf("LoadingBlankScene") >= 0 && scenes.IndexOf("LoadingBlankScene") < scenes.IndexOf("Target"));
+        Assert.Equal("Target", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, maxAlpha);
+        Assert.NotNull(GameObject.Find("TargetThing"));
+        Assert.Null(GameObject.Find("HomeThing"));
+        Assert.Null(GameObject.Find("LoadingScene"));
+    }
+
+    [Fact]
+    public void U1_LoadingScene_SecondGotoWhileLoadingIsIgnored()
+    {
+        LoadUiScene("Home");
+        StandIn.RegisterScene("First", () => new GameObject("FirstThing"));
+        StandIn.RegisterScene("Second", () => new GameObject("SecondThing"));
+
+        LoadingScene.GotoScene("First");
+        StandIn.Frames(0.5f);
+        LoadingScene.GotoScene("Second");
+        StandIn.Frames(4f);
+
+        Assert.Equal("First", SceneManager.GetActiveScene().name);
+        Assert.False(LoadingScene.IsLoading);
+    }
+
+    [Fact]
+    public void U2_PBase_MasksInputUntilLoaded_ShowsBanner_PlaysMusic_EscapeCallsNativeBack()
+    {
+        LoadingScene.IsLoading = true;
+        LoadUiScene("Page", () => new GameObject("Page").AddComponent<PBase>());
+        StandIn.Frames(0.5f);
+
+        GameObject mask = GameObject.Find("UI Root/Event Mask");
+        Assert.NotNull(mask);
+        Assert.Contains("WJSound2D.PlayBackgroundMusic(bg, 1)", Log);
+        Assert.True(WJUtils.IsAdsVisible());
+
+        LoadingScene.IsLoading = false;
+        StandIn.Frames(0.2f);
+        Assert.False(mask.activeSelf);
+
+        WJUtils.HideAds();
+        StandIn.Frames(2f);
+        Assert.True(WJUtils.IsAdsVisible());
+
+        StandIn.SetKeyUp(KeyCode.Escape);
+        StandIn.Frame();
+        Assert.Contains("WJUtils.CallAction_Void(16", Log);
+    }
+
+    [Fact]
+    public void U2_PBase_EscapeWhileLoadingDoesNothing()
+    {
+        LoadingScene.IsLoading = true;
+        LoadUiScene("Page", () => new GameObject("Page").AddComponent<PBase>());
+
+        StandIn.SetKeyUp(KeyCode.Escape);
+        StandIn.Frame();
+
+        Assert.DoesNotContain("CallAction_Void", Log);
+    }
+
+    [Fact]
+    public void U3_MessageBox_ShowsYesNo_ClickHidesAndCallsBack()
+    {
+        LoadUiScene("Page");
+        var results = new List<MessageBox.Result>();
+        MessageBox.Popup("Quit the game?", (int)(MessageBox.Result.Yes | MessageBox.Result.No), r => results.Add(r));
+        StandIn.Frames(0.5f);
+
+        Assert.Equal("Quit the game?", GameObject.Find("Description").GetComponent<UILabel>().text);
+        Assert.NotNull(GameObject.Find("Yes"));
+        Assert.NotNull(GameObject.Find("No"));
+        Assert.Null(GameObject.Find("Ok"));
+
+        Click("No");
+        StandIn.Frames(0.5f);
+
+        Assert.Equal(new[] { MessageBox.Result.No }, results);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MessageBox>());
+    }
+
+    [Fact]
+    public void U3_MessageBox_FlagsChooseTheButtons()
+    {
+        LoadUiScene("Page");
+        MessageBox ok = MessageBox.Popup("Done", (int)MessageBox.Result.OK);
+        MessageBox all = MessageBox.Popup("All", (int)MessageBox.Result.All);
+        StandIn.Frame();
+
+        Func<MessageBox, string, bool> shown = (box, name) => WJUtils.FindGameObjectByName(box.gameObject, name).activeSelf;
+        Assert.Equal(new[] { false, false, true }, new[] { shown(ok, "Yes"), shown(ok, "No"), shown(ok, "Ok") });
+        Assert.Equal(new[] { true, true, true }, new[] { shown(all, "Yes"), shown(all, "No"), shown(all, "Ok") });
+    }
+
+    [Fact]
+    public void U4_InfoDialog_ButtonsOpenPageMailRatingAndClose()
+    {
+        LoadUiScene("Page");
+        InfoDialog.ShowDialog();
+        StandIn.Frames(0.5f);
+
+        Click("ButtonFacebook");
+        Click("ButtonEmail");
+        Click("ButtonRate");
+        Assert.Contains("WJUtils.OpenURL(http://www.facebook.com/ExampleGameStudio)", Log);
+        Assert.Contains("WJUtils.SendEMail(contact@gamestudio.example|Feedback about Bounce Up!(Android) V1.0)", Log);
+        Assert.Contains("WJUtils.PromptForRating(If you like this game", Log);
+
+        Click("ButtonClose");
+        StandIn.Frames(0.5f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<InfoDialog>());
+    }
+
+    // A dialog hidden twice (two quick clicks) runs its hide once.
+    class CountingDialog : PopupBoxBase
+    {
+        public int hides;
+        protected override void OnBeginHide() { hides++; }
+    }
+
+    [Fact]
+    public void U3_PopupBox_HideTwiceHidesOnce()
+    {
+        LoadUiScene("Page");
+        var dialog = new GameObject("Dialog").AddComponent<CountingDialog>();
+        dialog.Show(null, PopupBoxBase.PopupMode.ScaleOutbackWithAlpha);
+        StandIn.Frames(0.5f);
+        int hidden = 0;
+
+        dialog.Hide(() => hidden++, true);
+        dialog.Hide(() => hidden++, true);
+        StandIn.Frames(0.5f);
+
+        Assert.Equal(1, dialog.hides);
+        Assert.Equal(1, hidden);
+        Assert.True(dialog == null);
+    }
+
+    [Fact]
+    public void U10_JumpyNumber_LabelStepsTowardTheValue()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        number.SuffixStr = " pts";
+        StandIn.Frame();
+        Assert.Equal("0 pts", label.text);
+
+        number.ResultValue = 100;
+        var shown = new List<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            StandIn.Frame();
+            if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
+        }
+
+        Assert.Equal(new[] { "0 pts", "20 pts", "36 pts", "48 pts" }, shown.GetRange(0, 4));
+        Assert.Equal("100 pts", label.text);
+        Assert.Contains("WJSound2D.PlayEffect(Common:clock)", Log);
+    }
+
+    [Fact]
+    public void U10_JumpyNumber_StepsDownByAtLeastOne_SilentWhenMuted()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        StandIn.Frame();
+        WJSound2D.MuteSoundEffect = true;
+
+        number.SetCurValue(3);
+        number.ResultValue = 1;
+        StandIn.Frames(0.15f);
+        Assert.Equal("2", label.text);
+        StandIn.Frames(0.15f);
+        Assert.Equal("1", label.text);
+        Assert.DoesNotContain("Common:clock", Log);
+    }
+
+    class Panel : DirtyObject
+    {
+        public int refreshes;
+        protected override void OnDoRefresh() { refreshes++; }
+    }
+
+    [Fact]
+    public void U13_DirtyObject_RefreshesOncePerDirty()
+    {
+        LoadUiScene("Page");
+        Panel panel = new GameObject("Panel").AddComponent<Panel>();
+        StandIn.Frames(0.2f);
+        Assert.Equal(1, panel.refreshes);
+
+        panel.Dirty();
+        panel.Dirty();
+        StandIn.Frames(0.2f);
+        Assert.Equal(2, panel.refreshes);
+    }
+
+    [Fact]
+    public void U13_BillBoardFacesTheCamera_GyroControllerFollowsTheGyro()
+    {
+        LoadUiScene("Page");
+        var camGo = new GameObject("Main Camera") { tag = "MainCamera" };
+        camGo.AddComponent<Camera>();
+        camGo.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
+        BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
+        GyroController gyro = new GameObject("Gyro").AddComponent<GyroController>();
+        StandIn.SetGyro(Quaternion.identity);
+        StandIn.Frame();
+        gyro.AttachGyro();
+
+        StandIn.SetGyro(Quaternion.Euler(0f, 0f, 30f));
+        StandIn.Frame();
+        gyro.ForceUpdate();
+
+        Assert.True(Vector3.Angle(board.transform.forward, camGo.transform.forward) < 0.01f);
+        Assert.True(Quaternion.Angle(gyro.transform.rotation, Quaternion.identity) > 29f);
+    }
+
+    [Fact]
+    public void U13_ShareMoreAndFacebookEventsAreSentToTheNativeSide()
+    {
+        NCUtils.ShareMore("Play with me", "http://example.com", "/tmp/shot.png");
+        FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
+        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
+
+        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
+        Assert.Contains("eventName:level_up - parameters:level,3", Log);
+        Assert.Contains("price:0.99 - currency:USD", Log);
+    }
+}
