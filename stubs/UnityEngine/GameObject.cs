@@ -92,7 +92,7 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool any = false;
-            Walk(this, go => { if (go.activeInHierarchy) any |= StandIn.SendMessageTo(go, methodName, parameter); });
+            Walk(this, go => any |= StandIn.SendMessageTo(go, methodName, parameter));
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 

@@ -305,9 +305,11 @@ namespace UnityEngine
             return found;
         }
 
+        // Inactive objects receive no messages.
         internal static bool SendMessageTo(GameObject go, string method, object arg)
         {
             bool any = false;
+            if (go.m_isAsset || !go.activeInHierarchy) return false;
             foreach (Component c in go.m_components.ToArray())
                 if (!c.m_destroyed) any |= Send(c, method, arg, true);
             return any;
@@ -316,6 +318,7 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.s_time + time, repeat = repeat });
 
+        // A due invoke on an inactive object is not called (a repeating one keeps its schedule).
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())
@@ -323,6 +326,7 @@ namespace UnityEngine
                 {
                     if (e.repeat > 0) e.due += e.repeat;
                     else s_invokes.Remove(e);
+                    if (!e.owner.m_gameObject.activeInHierarchy) continue;
                     CallMessage(e.owner, e.method, null, false, out bool found);
                     if (!found) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
                 }
