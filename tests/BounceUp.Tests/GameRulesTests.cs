@@ -56,6 +56,20 @@ public class GameRulesTests
     }
 
     [Fact]
+    public void G6_DiscRules_KeyByCumulativeWeightAndHeightByBand()
+    {
+        Engine.Fresh();
+        GameManagers manager = new GameObject("GameManagers").AddComponent<GameManagers>();
+        for (int i = 0; i < 50; i++)
+        {
+            Assert.Equal("Cube001", manager.GetRamdomCubeKey("Cube001,Cube002", "99,100"));
+            Assert.Equal("Cube002", manager.GetRamdomCubeKey("Cube001,Cube002", "-1,100"));
+        }
+        // band 3 of height 10 starts at 20; the disc in place 2 sits 2 x 2.5 above it
+        Assert.Equal(25f, manager.GetCubePositionY(3, 10f, 2, 2.5f));
+    }
+
+    [Fact]
     public void G17_SetLogin_CountsADayOnceAndRetentionOnce()
     {
         Engine.Fresh();
@@ -86,6 +100,44 @@ public class GameRulesTests
         bool even = Convert.ToInt32(uid.Substring(uid.Length - 6), 16) % 2 == 0;
         Assert.Equal(even ? PUtils.GameABTeam.NormalA : PUtils.GameABTeam.DefficB, PUtils.GetGameABTeam());
         Assert.Equal(uid, WJUtils.GetDeviceUID());
+    }
+
+    [Fact]
+    public void G3_Gdpr_UnsetMeansConsentAndOnlyLaunchMarksEu()
+    {
+        Engine.Fresh();
+        Assert.False(Gdpr.IsEu());
+        Assert.True(Gdpr.GetChoose(Gdpr.ADVERTISING));
+        Assert.True(Gdpr.MTIsOpen());
+        PlayerPrefs.SetInt(Gdpr.ANALYTICS, 1);
+        Assert.False(Gdpr.GetChoose(Gdpr.ANALYTICS));
+        Assert.False(Gdpr.MTIsOpen());
+        Gdpr.ShowOnAppLaunch(null, null);
+        Assert.True(Gdpr.IsEu());
+    }
+
+    [Fact]
+    public void G10_ShowChartBoostTime_CooldownOnlyWithFullConsent()
+    {
+        Engine.Fresh();
+        int shown = 0;
+        Action count = () => shown++;
+        WJUtils.onInterstitialStart += count;
+        try
+        {
+            Common.s_preShowChartBoost = Time.realtimeSinceStartup - Common.ChartBoostCoolDown - 1;
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.LevelComplete, 2);
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.HomeScreen, 4);
+            Assert.Equal(1, shown);
+            Assert.Equal(2, Common.s_preAdsType);
+            PlayerPrefs.SetInt(Gdpr.ADVERTISING, 1);
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.HomeScreen, 4);
+            Assert.Equal(2, shown);
+        }
+        finally
+        {
+            WJUtils.onInterstitialStart -= count;
+        }
     }
 
     [Fact]
