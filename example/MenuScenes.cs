@@ -1,7 +1,7 @@
 // The scenes around the play scene, in place of the project's scene files: "GuideScene" / "GuideScene_Ipad" (the
 // tutorial: the play field with the guide's four discs, mask and tips, GuidStep1State first), "SkinScene" (the skin
-// carousel), "GDPR" (the consent pages), with the prefabs they load by path (the guide's end dialog) and the consent
-// parts the play and skin scenes hold (GDPRButton, GdprShowTips).
+// carousel), "GDPR" (the consent pages), with the prefabs they load by path (the guide's end dialog, the consent tips
+// bar) and the consent parts the play and skin scenes hold (GDPRButton, GdprShowTips).
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -27,12 +27,12 @@ public static class MenuScenes
         AddGdprButton();
     }
 
-    // The EventSystem UGUI buttons need and "GDPRButton" at the top left (GDPRButton: shown while
-    // TopGdprTips.ButtonShow; a tap opens consent page 4).
+    // The EventSystem UGUI buttons need and "GDPRButton" on the left, below the tips bar and clear of the NGUI
+    // buttons (GDPRButton: shown while TopGdprTips.ButtonShow; a tap opens consent page 4).
     static void AddGdprButton()
     {
         new GameObject("EventSystem").AddComponent<EventSystem>();
-        UiButton(null, "GDPRButton", new Vector2(60f, Screen.height - 60f), new Vector2(90f, 90f)).AddComponent<GDPRButton>();
+        UiButton(null, "GDPRButton", new Vector2(60f, Screen.height - 260f), new Vector2(90f, 90f)).AddComponent<GDPRButton>();
     }
 
     // A UGUI element: placed in screen pixels by its transform, hit through its RectTransform's size.
@@ -121,12 +121,12 @@ public static class MenuScenes
         PageButton(gdpr.fourthPage, gdpr, "FourthPageNext", "@2017", right, low);
     }
 
-    // UI/Prefab/Gdpr/gdpr_tips: the consent tips bar across the top of the screen (GdprTipsScript, a Button over its
-    // Image, the text "TipsText"); TopGdprTips.Create makes it and keeps it across scenes.
+    // UI/Prefab/Gdpr/gdpr_tips: the consent tips bar across the top of the screen, below the pause button
+    // (GdprTipsScript, a Button over its Image, the text "TipsText"); TopGdprTips.Create makes it and keeps it.
     static GameObject GdprTipsPrefab()
     {
         GameObject bar = StandIn.NewPrefab("gdpr_tips");
-        bar.transform.position = new Vector2(Screen.width / 2f, Screen.height - 150f);
+        bar.transform.position = new Vector2(Screen.width / 2f, Screen.height - 180f);
         bar.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, 80f);
         bar.AddComponent<Image>();
         bar.AddComponent<Button>();
