@@ -82,6 +82,10 @@ public class GdprTipsScript : MonoBehaviour
     void Awake()
     {
         mShownPosition = transform.localPosition;
+    }
+
+    void Start()
+    {
         Button button = GetComponent<Button>();
         if (button)
         {

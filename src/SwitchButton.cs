@@ -13,7 +13,7 @@ public class SwitchButton : MonoBehaviour
         get { return mIson; }
     }
 
-    void Awake()
+    void Start()
     {
         Button button = GetComponent<Button>();
         if (button)
