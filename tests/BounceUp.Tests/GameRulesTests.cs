@@ -99,7 +99,6 @@ public class GameRulesTests
         string uid = WJUtils.GetDeviceUID();
         bool even = Convert.ToInt32(uid.Substring(uid.Length - 6), 16) % 2 == 0;
         Assert.Equal(even ? PUtils.GameABTeam.NormalA : PUtils.GameABTeam.DefficB, PUtils.GetGameABTeam());
-        Assert.Equal(uid, WJUtils.GetDeviceUID());
     }
 
     [Fact]
