@@ -9,15 +9,13 @@ namespace TORVILOR
 	/// </summary>
 	public class LiteState
 	{
-		public string Name { get; private set; }
 		public LiteSM Performer { get; private set; }
-		public LiteStateCallback onEnter;
-		public LiteStateCallback onUpdate;
+		internal LiteStateCallback onEnter;
+		internal LiteStateCallback onUpdate;
 
-		public LiteState (LiteSM performer, string name, LiteStateCallback enter, LiteStateCallback update)
+		internal LiteState (LiteSM performer, LiteStateCallback enter, LiteStateCallback update)
 		{
 			Performer = performer;
-			Name = name;
 			onEnter = enter;
 			onUpdate = update;
 		}
@@ -43,7 +41,7 @@ namespace TORVILOR
 
 		public void Add (string name, LiteStateCallback onEnter, LiteStateCallback onUpdate = null)
 		{
-			mStates [name] = new LiteState (this, name, onEnter, onUpdate);
+			mStates [name] = new LiteState (this, onEnter, onUpdate);
 		}
 
 		public void Update (float deltaTime)
