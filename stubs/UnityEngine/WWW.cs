@@ -22,11 +22,8 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(() => Fetch(url));
         }
-
-        public string url { get; private set; }
 
         public bool isDone { get { return mDone; } }
 
