@@ -24,9 +24,9 @@ public class UiTests : IDisposable
     string Log => log.ToString();
 
     // A page scene as the game's own hold it: the NGUI root plus what the test adds.
-    static void LoadUiScene(string name, Action more = null)
+    static void LoadUiScene(string name, Action<GameObject> more = null)
     {
-        StandIn.RegisterScene(name, () => { NguiRoot.Build(); more?.Invoke(); });
+        StandIn.RegisterScene(name, () => { GameObject root = NguiRoot.Build(); more?.Invoke(root); });
         StandIn.LoadFirstScene(name);
         StandIn.Frame();
     }
@@ -36,7 +36,7 @@ public class UiTests : IDisposable
     [Fact]
     public void U1_LoadingScene_GotoScene_FadesThroughBlankSceneToTarget()
     {
-        LoadUiScene("Home", () => new GameObject("HomeThing"));
+        LoadUiScene("Home", root => new GameObject("HomeThing"));
         StandIn.RegisterScene("Target", () => new GameObject("TargetThing"));
 
         LoadingScene.GotoScene("Target");
@@ -79,7 +79,7 @@ public class UiTests : IDisposable
     public void U2_PBase_MasksInputUntilLoaded_ShowsBanner_PlaysMusic_EscapeCallsNativeBack()
     {
         LoadingScene.IsLoading = true;
-        LoadUiScene("Page", () => new GameObject("Page").AddComponent<PBase>());
+        LoadUiScene("Page", root => new GameObject("Page").AddComponent<PBase>());
         StandIn.Frames(0.5f);
 
         GameObject mask = GameObject.Find("UI Root/Event Mask");
@@ -104,7 +104,7 @@ public class UiTests : IDisposable
     public void U2_PBase_EscapeWhileLoadingDoesNothing()
     {
         LoadingScene.IsLoading = true;
-        LoadUiScene("Page", () => new GameObject("Page").AddComponent<PBase>());
+        LoadUiScene("Page", root => new GameObject("Page").AddComponent<PBase>());
 
         StandIn.SetKeyUp(KeyCode.Escape);
         StandIn.Frame();
