@@ -1,9 +1,9 @@
 // Stands in for NGUI's UICamera: turns the frame's touches into NGUI messages. Each touch is hit against the active
-// colliders its camera sees (under the UI root for a camera there, the others for a 3D camera), the collider with
-// the highest widget/panel depth (then the nearest) winning; the hit object gets OnPress(true), OnDragStart,
-// OnDrag(Vector2 delta in pixels), OnDragEnd, OnPress(false) and OnClick (only if the touch stayed within the click
-// threshold and was released over it), sent with SendMessage while currentTouch/currentTouchID/currentCamera tell
-// which touch is being handled.
+// colliders its camera sees (under the UI root for a camera there, the others for a 3D camera; a widget on the
+// object must be visible), the collider with the highest widget/panel depth (then the nearest) winning; the hit
+// object gets OnPress(true), OnDragStart, OnDrag(Vector2 delta in pixels), OnDragEnd, OnPress(false) and OnClick
+// (only if the touch stayed within the click threshold and was released over it), sent with SendMessage while
+// currentTouch/currentTouchID/currentCamera tell which touch is being handled.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -80,6 +80,7 @@ public class UICamera : MonoBehaviour
     {
         List<UICamera> cams = Active();
         if (cams.Count == 0 || cams[0] != this) return;
+        currentCamera = GetComponent<Camera>();
         foreach (Touch t in Input.touches) ProcessTouch(t, cams);
     }
 
@@ -153,7 +154,7 @@ public class UICamera : MonoBehaviour
             {
                 GameObject go = c.gameObject;
                 if (!c.enabled || !go.activeInHierarchy || (cam.cullingMask & (1 << go.layer)) == 0) continue;
-                if ((NGUITools.FindInParents<UIRoot>(go) != null) != uiCam) continue;
+                if ((NGUITools.FindInParents<UIRoot>(go) != null) != uiCam || !Visible(go)) continue;
                 float dist;
                 if (!Contains(cam, c.bounds, pos, out dist)) continue;
                 int rank = uiCam ? RaycastDepth(go) : 0;
@@ -178,6 +179,15 @@ public class UICamera : MonoBehaviour
         }
         dist = z0;
         return z1 >= 0f && pos.x >= x0 && pos.x <= x1 && pos.y >= y0 && pos.y <= y1;
+    }
+
+    /// <summary>A widget on the hit object must be enabled and not fully transparent (with its panel's alpha).</summary>
+    static bool Visible(GameObject go)
+    {
+        UIWidget w = go.GetComponent<UIWidget>();
+        if (w == null) return true;
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+        return w.enabled && w.alpha * (panel != null ? panel.alpha : 1f) > 0.001f;
     }
 
     /// <summary>NGUI's raycast depth: panel depth * 1000 + the object's widget depth (else its children's highest).</summary>
