@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class DataTableTests
@@ -38,5 +39,23 @@ public class DataTableTests
         Assert.Equal("@1005", RemarkTemplate.Tem("1001").StringTempKey);
         Assert.Equal(RemarkTemplate.Tem("1001").EndGarde, RemarkTemplate.Tem("1002").StartGarde);
         Assert.Null(MapTemplate.Tem("1021"));
+    }
+
+    [Fact]
+    public void C17_ObstacleConfig_ColoursItsMaterialsWhenEnabled()
+    {
+        Engine.Fresh();
+        var red = new Material(Shader.Find("Standard"));
+        var asset = ScriptableObject.CreateInstance<ObstacleConfig>();
+        asset.m_ObstacleMaterial = new[] { new ObstacleConfig.Obstacle { m_Type = ObstacleConfig.ColorType.Red, m_Color = Color.red, m_Material = new[] { red } } };
+        Assert.Equal(Color.white, red.color);
+
+        // A loaded asset is enabled with its fields in place, as an instantiated copy is.
+        ObstacleConfig config = Object.Instantiate(asset);
+        Assert.Equal(Color.red, red.color);
+        Assert.Same(red, config.GetMaterial(ObstacleConfig.ColorType.Red)[0]);
+        Assert.Equal(Color.red, config.GetColor(ObstacleConfig.ColorType.Red));
+        Assert.Null(config.GetMaterial(ObstacleConfig.ColorType.Blue));
+        Assert.Equal(Color.white, config.GetColor(ObstacleConfig.ColorType.Blue));
     }
 }
