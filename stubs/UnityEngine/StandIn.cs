@@ -78,7 +78,10 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) => s_scenes[name] = build;
-        public static void LoadFirstScene(string name) => LoadNow(name, LoadSceneMode.Single);
+        public static void LoadFirstScene(string name)
+        {
+            if (Registered(name)) LoadNow(name, LoadSceneMode.Single);
+        }
         public static void RegisterAsset(string path, Object asset) => s_assets[path] = asset;
 
         // A GameObject kept outside the scene: no lifecycle, not found, survives loads; Instantiate gives live clones.
@@ -334,13 +337,16 @@ namespace UnityEngine
 
         // ---- scenes and assets ----
 
+        static bool Registered(string name)
+        {
+            if (s_scenes.ContainsKey(name)) return true;
+            Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+            return false;
+        }
+
         internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
         {
-            if (!s_scenes.ContainsKey(name))
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
-                return null;
-            }
+            if (!Registered(name)) return null;
             var op = new AsyncOperation();
             s_loads.Add((name, mode, op));
             return op;
