@@ -32,7 +32,7 @@ namespace UnityEngine
             {
                 GameObject root = CloneTree(source, map);
                 foreach (var pair in new List<KeyValuePair<object, object>>(map))
-                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Object)pair.Value, map);
+                    if (pair.Key is Component c && c != c.m_gameObject.m_transform) CopyFields(c, (Object)pair.Value, map);
                 root.name = source.name + "(Clone)";
                 Transform t = root.m_transform;
                 if (position.HasValue) { t.m_localPosition = position.Value; t.m_localRotation = rotation.Value; }
@@ -51,7 +51,7 @@ namespace UnityEngine
             map[st] = t;
             foreach (Component c in src.m_components)
             {
-                if (c is Transform) continue;
+                if (c == st) continue;
                 var copy = (Component)NewInstance(c.GetType());
                 if (c is Behaviour b) ((Behaviour)copy).m_enabled = b.m_enabled;
                 Attach(go, copy);
@@ -68,7 +68,7 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth = 0)
         {
-            for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour)
+            for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(Transform)
                  && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
             {
                 bool standIn = t.Assembly == typeof(Object).Assembly;

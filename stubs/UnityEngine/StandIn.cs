@@ -252,7 +252,7 @@ namespace UnityEngine
                     go.m_transform.m_parent?.m_children.Remove(go.m_transform);
                     GameObject.Walk(go, g => { g.m_destroyed = true; foreach (Component c in g.m_components) Forget(c); });
                     break;
-                case Transform _:
+                case Transform t when t == t.m_gameObject.m_transform:
                     Debug.LogError("Destroying the transform component is not permitted.");
                     break;
                 case Component c:
