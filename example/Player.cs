@@ -1,6 +1,7 @@
 // What a player does, as the example's commands and the tests use it: touches at screen points or on named objects,
 // time passing, focus and the back key; each runs the frames it takes.
 using System.Globalization;
+using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -41,17 +42,34 @@ public static class Player
         StandIn.Frame();
     }
 
-    // Where the active object named so shows on the screen, through the camera that renders its layer; null if none.
+    // Where an active object named so shows on the screen, through the camera that renders its layer: the first such
+    // object on the screen (a hidden panel's namesake is moved off it), else null.
     public static Vector2? ScreenPointOf(string name)
     {
-        GameObject go = GameObject.Find(name);
-        if (go == null) return null;
+        foreach (Transform t in StandIn.AllLive<Transform>())
+        {
+            if (t.name != name || !t.gameObject.activeInHierarchy) continue;
+            Vector3? p = OnScreen(t.gameObject);
+            if (p != null) return p.Value;
+        }
+        return null;
+    }
+
+    // UGUI objects (with a RectTransform) are placed in screen pixels by their position; others through a camera.
+    static Vector3? OnScreen(GameObject go)
+    {
+        if (go.GetComponent<RectTransform>() != null) return Within(go.transform.position);
         Camera cam = Camera.main;
         if (cam == null || (cam.cullingMask & (1 << go.layer)) == 0)
             foreach (Camera c in Camera.allCameras)
                 if ((c.cullingMask & (1 << go.layer)) != 0) { cam = c; break; }
         if (cam == null) return null;
-        return cam.WorldToScreenPoint(go.transform.position);
+        return Within(cam.WorldToScreenPoint(go.transform.position));
+    }
+
+    static Vector3? Within(Vector3 p)
+    {
+        return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height && p.z >= 0 ? p : null;
     }
 
     // Runs one command line; returns an error text, or null when it ran.
@@ -77,6 +95,30 @@ public static class Player
 
     static bool Num(string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
 
-    // What the screen shows after a command.
-    public static string Describe() => "scene: " + SceneManager.GetActiveScene().name;
+    // What the screen shows after a command: the scene, the game state and every visible label (NGUI UILabel, UGUI
+    // Text) as "name: text".
+    public static string Describe()
+    {
+        var sb = new StringBuilder("scene: " + SceneManager.GetActiveScene().name);
+        GameObject states = GameObject.Find("GameState");
+        StateBase state = states != null ? states.GetComponentInChildren<StateBase>() : null;
+        if (state != null) sb.Append("\nstate: " + state.GetGameStateType());
+        foreach (UILabel label in StandIn.AllLive<UILabel>())
+            if (Visible(label)) sb.Append("\n" + label.name + ": " + label.text);
+        foreach (UnityEngine.UI.Text text in StandIn.AllLive<UnityEngine.UI.Text>())
+            if (text.isActiveAndEnabled && text.text.Length > 0 && OnScreen(text.gameObject) != null)
+                sb.Append("\n" + text.name + ": " + text.text);
+        return sb.ToString();
+    }
+
+    static bool Visible(UILabel label)
+    {
+        if (!label.enabled || !label.gameObject.activeInHierarchy || label.text.Length == 0 || label.alpha <= 0.01f) return false;
+        for (Transform t = label.transform; t != null; t = t.parent)
+        {
+            UIPanel panel = t.GetComponent<UIPanel>();
+            if (panel != null && panel.alpha <= 0.01f) return false;
+        }
+        return OnScreen(label.gameObject) != null;
+    }
 }

@@ -9,10 +9,14 @@ public static class Registry
     public static void RegisterAll()
     {
         UiAssets.Register();
+        GamePrefabs.Register();
+        GameScenes.Register();
+        MenuScenes.Register();
     }
 
-    // Loads the launch scene (holding ApplicationScene and the kept objects) once src/ApplicationScene.cs compiles.
+    // Loads the launch scene (holding ApplicationScene and the kept objects), as Unity loads the first scene.
     public static void Start()
     {
+        StandIn.LoadFirstScene(LaunchScene);
     }
 }
