@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 public static class Player
 {
     const int DragFrames = 5;
+    // A click is followed by the time a popup takes to open or close (PopupBoxBase), so the screen shows its outcome.
+    const float ClickSettle = 0.3f;
 
     public static Vector2 Centre => new Vector2(Screen.width / 2f, Screen.height / 2f);
 
@@ -81,7 +83,11 @@ public static class Player
         switch (w[0])
         {
             case "tap" when w.Length == 1: Tap(Centre); return null;
-            case "click" when w.Length == 2: if (at == null) return "no object " + w[1]; Tap(at.Value); return null;
+            case "click" when w.Length == 2:
+                if (at == null) return "no object " + w[1];
+                Tap(at.Value);
+                StandIn.Frames(ClickSettle);
+                return null;
             case "drag" when w.Length == 4 && Num(w[2], out dx) && Num(w[3], out dy):
                 if (at == null) return "no object " + w[1];
                 Drag(at.Value, new Vector2(dx, dy));

@@ -15,11 +15,7 @@ public class GameJobTests
     static CubeScript[] Discs => StandIn.AllLive<CubeScript>().Where(c => c.gameObject.activeInHierarchy && c.isAutoDelete && c.transform.position.x > -1000).ToArray();
     static string Target => "Label_Pass_Height: " + TargetScript.GetGameTargetHeight() + "m";
 
-    static void Click(string name)
-    {
-        Assert.Null(Player.Run("click " + name));
-        StandIn.Frames(0.3f);
-    }
+    static void Click(string name) => Assert.Null(Player.Run("click " + name));
 
     // What a player does while the ball is in the air: taps when it would dive onto a disc below it, higher than the
     // last one aimed at unless the ball is falling; else lets the frame pass.
