@@ -250,7 +250,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || sIgnored.Contains((a, b)) || !boxes[i].Intersects(boxes[j]))
+                    if (a == null || b == null || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || sIgnored.Contains((a, b)) || !boxes[i].Intersects(boxes[j]))
                         continue;
                     touching.Add((a, b));
                     touching.Add((b, a));

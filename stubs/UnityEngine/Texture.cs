@@ -151,7 +151,6 @@ namespace UnityEngine
     {
         public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
         {
-            StandIn.DrawnThisFrame();
             StandIn.drawnTextures.Add((RenderTexture.active, screenRect, texture, mat != null ? mat.color : Color.white));
         }
     }
@@ -171,7 +170,6 @@ namespace UnityEngine
 
         public static void Vertex3(float x, float y, float z)
         {
-            StandIn.DrawnThisFrame();
             StandIn.drawnVertices.Add((new Vector3(x, y, z), sColor));
         }
     }
@@ -185,28 +183,34 @@ namespace UnityEngine
 
         static void Draw(Vector3 center, float radius, bool wire)
         {
-            StandIn.DrawnThisFrame();
             StandIn.drawnGizmos.Add((center, radius, color, wire));
         }
     }
 
     public static partial class StandIn
     {
-        // Graphics.DrawTexture calls of the current frame: target (null for the screen), pixel rect, texture, colour.
-        public static readonly List<(RenderTexture target, Rect rect, Texture texture, Color color)> drawnTextures = new List<(RenderTexture, Rect, Texture, Color)>();
-        // GL vertices of the current frame with their colours.
-        public static readonly List<(Vector3 vertex, Color color)> drawnVertices = new List<(Vector3, Color)>();
-        // Gizmo spheres of the current frame.
-        public static readonly List<(Vector3 center, float radius, Color color, bool wire)> drawnGizmos = new List<(Vector3, float, Color, bool)>();
+        static readonly List<(RenderTexture, Rect, Texture, Color)> sTextures = new List<(RenderTexture, Rect, Texture, Color)>();
+        static readonly List<(Vector3, Color)> sVertices = new List<(Vector3, Color)>();
+        static readonly List<(Vector3, float, Color, bool)> sGizmos = new List<(Vector3, float, Color, bool)>();
         static int sDrawnFrame = -1;
 
-        internal static void DrawnThisFrame()
+        // Graphics.DrawTexture calls of the current frame: target (null for the screen), pixel rect, texture, colour.
+        public static List<(RenderTexture target, Rect rect, Texture texture, Color color)> drawnTextures => ThisFrame(sTextures);
+        // GL vertices of the current frame with their colours.
+        public static List<(Vector3 vertex, Color color)> drawnVertices => ThisFrame(sVertices);
+        // Gizmo spheres of the current frame.
+        public static List<(Vector3 center, float radius, Color color, bool wire)> drawnGizmos => ThisFrame(sGizmos);
+
+        static T ThisFrame<T>(T list)
         {
-            if (sDrawnFrame == Time.frameCount) return;
-            sDrawnFrame = Time.frameCount;
-            drawnTextures.Clear();
-            drawnVertices.Clear();
-            drawnGizmos.Clear();
+            if (sDrawnFrame != Time.frameCount)
+            {
+                sDrawnFrame = Time.frameCount;
+                sTextures.Clear();
+                sVertices.Clear();
+                sGizmos.Clear();
+            }
+            return list;
         }
     }
 }
