@@ -401,7 +401,6 @@ public class ComponentTests
         var jelly = new GameObject("Jelly");
         jelly.AddComponent<MeshFilter>().sharedMesh = Faces(1, false, -Vector3.forward);
         var body = jelly.AddComponent<LorvoRoObject>();
-        body.IsKinematic = true;
         StandIn.Frame();
 
         Transform root = body.ReferencePointRoot.transform;
@@ -419,9 +418,10 @@ public class ComponentTests
         Vector3 moved = jelly.GetComponent<MeshFilter>().mesh.vertices[2];
         Assert.True(moved.x - corner.x > 0.2f && Mathf.Abs(moved.y - corner.y) < 0.01f, corner + " -> " + moved);
 
+        float y = jelly.transform.position.y;
         body.Jump(50);
         StandIn.Frames(0.1f);
-        Assert.True(jelly.transform.position.y == 0 && root.GetChild(1).GetComponent<Rigidbody>().velocity.y > 0);
+        Assert.True(jelly.transform.position.y > y + 0.05f, "jelly at " + jelly.transform.position);
     }
 
     // ---- C14 water ----
