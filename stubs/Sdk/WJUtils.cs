@@ -79,12 +79,19 @@ public static partial class WJUtils
     }
 
     static readonly Dictionary<string, float> sLastClick = new Dictionary<string, float>();
+    static GameObject sClickClock;   // kept object; gone after an engine reset, which forgets the clicks
 
     /// <summary>False if the same key was let through less than `seconds` ago (game time), else true (and noted).</summary>
     public static bool CanClick(string key, float seconds)
     {
+        if (sClickClock == null)
+        {
+            sLastClick.Clear();
+            sClickClock = new GameObject("[WJUtils]");
+            Object.DontDestroyOnLoad(sClickClock);
+        }
         float now = Time.time;
-        if (sLastClick.TryGetValue(key, out float last) && now >= last && now - last < seconds) return false;
+        if (sLastClick.TryGetValue(key, out float last) && now - last < seconds) return false;
         sLastClick[key] = now;
         return true;
     }
