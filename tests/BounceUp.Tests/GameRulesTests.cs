@@ -1,0 +1,152 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules the game's jobs rest on: its tables, disc spawning, login days, the A/B team, consent
+// answers, the interstitial cooldown and tap throttling.
+public class GameRulesTests
+{
+    [Fact]
+    public void G6_TablesAgree_EveryLevelSpawnsKnownDiscsWithWholeWeights()
+    {
+        Engine.Fresh();
+        for (int level = 1; level <= 100; level++)
+        {
+            GameCardTemplate card = GameCardTemplate.Tem(string.Format("Card{0:D3}", level));
+            GameCardHardTemplate hard = GameCardHardTemplate.Tem(string.Format("Card{0:D3}", level));
+            var rows = Rows(level, k => CubeInitTemplate.Tem(k), r => (r.minNum, r.maxNum, r.cubeKeys, r.Weight));
+            var hardRows = Rows(level, k => CubeInitHardTemplate.Tem(k), r => (r.minNum, r.maxNum, r.cubeKeys, r.Weight));
+            // GameManagers walks the rows by the team A table whatever the team
+            Assert.Equal(rows.Length, hardRows.Length);
+            CheckLevel(card.revive, card.number, rows);
+            CheckLevel(hard.revive, hard.number, hardRows);
+        }
+        Assert.True(CubeTemplate.Tem("Cube004").bounce);
+        Assert.False(CubeTemplate.Tem("Cube003").bounce);
+        Assert.Null(CubeTemplate.Tem("Cube099"));
+    }
+
+    private static (int minNum, int maxNum, string cubeKeys, string Weight)[] Rows<T>(int level, Func<string, T> tem, Func<T, (int, int, string, string)> row) where T : class
+    {
+        var rows = new System.Collections.Generic.List<(int, int, string, string)>();
+        for (int n = 1; tem(level + n.ToString("D3")) != null; n++)
+        {
+            rows.Add(row(tem(level + n.ToString("D3"))));
+        }
+        return rows.ToArray();
+    }
+
+    private static void CheckLevel(string revive, int number, (int minNum, int maxNum, string cubeKeys, string Weight)[] rows)
+    {
+        Assert.NotEmpty(rows);
+        string[] levelKeys = rows[0].cubeKeys.Split(',');
+        Assert.Contains(revive, levelKeys);
+        foreach (var row in rows)
+        {
+            string[] keys = row.cubeKeys.Split(',');
+            int[] weights = row.Weight.Split(',').Select(int.Parse).ToArray();
+            Assert.Equal(keys.Length, weights.Length);
+            Assert.True(weights.Zip(weights.Skip(1), (a, b) => a < b).All(x => x), row.Weight);
+            Assert.All(keys, k => Assert.NotNull(CubeTemplate.Tem(k)));
+            Assert.All(keys, k => Assert.Contains(k, levelKeys));
+            Assert.InRange(row.minNum, 0, row.maxNum);
+            Assert.InRange(row.maxNum - 1, 1, number);
+        }
+    }
+
+    [Fact]
+    public void G6_DiscRules_KeyByCumulativeWeightAndHeightByBand()
+    {
+        Engine.Fresh();
+        GameManagers manager = new GameObject("GameManagers").AddComponent<GameManagers>();
+        for (int i = 0; i < 50; i++)
+        {
+            Assert.Equal("Cube001", manager.GetRamdomCubeKey("Cube001,Cube002", "99,100"));
+            Assert.Equal("Cube002", manager.GetRamdomCubeKey("Cube001,Cube002", "-1,100"));
+        }
+        // band 3 of height 10 starts at 20; the disc in place 2 sits 2 x 2.5 above it
+        Assert.Equal(25f, manager.GetCubePositionY(3, 10f, 2, 2.5f));
+    }
+
+    [Fact]
+    public void G17_SetLogin_CountsADayOnceAndRetentionOnce()
+    {
+        Engine.Fresh();
+        MTHelper.Sent.Clear();
+        PUtils.SetLogin();
+        PUtils.SetLogin();
+        Assert.Equal(1, PUtils.GetLoginDays());
+        string today = string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+        Assert.Equal(today, PlayerPrefs.GetString("firstLoginDate"));
+
+        DateTime yesterday = DateTime.Now.AddDays(-1);
+        string before = string.Format("{0}-{1}-{2}", yesterday.Year, yesterday.Month, yesterday.Day);
+        PlayerPrefs.SetString("loginDate", "2000-1-1");
+        PlayerPrefs.SetString("firstLoginDate", before);
+        PUtils.SetLogin();
+        PUtils.SetLogin();
+        Assert.Equal(2, PUtils.GetLoginDays());
+        Assert.Equal(1, PlayerPrefs.GetInt("Day 1 Retained"));
+        Assert.Single(MTHelper.Sent, e => e.EndsWith("Day 1 Retained"));
+    }
+
+    [Fact]
+    public void G20_InitABType_TeamFromTheDeviceIdParity()
+    {
+        Engine.Fresh();
+        PUtils.InitABType();
+        string uid = WJUtils.GetDeviceUID();
+        bool even = Convert.ToInt32(uid.Substring(uid.Length - 6), 16) % 2 == 0;
+        Assert.Equal(even ? PUtils.GameABTeam.NormalA : PUtils.GameABTeam.DefficB, PUtils.GetGameABTeam());
+    }
+
+    [Fact]
+    public void G3_Gdpr_UnsetMeansConsentAndOnlyLaunchMarksEu()
+    {
+        Engine.Fresh();
+        Assert.False(Gdpr.IsEu());
+        Assert.True(Gdpr.GetChoose(Gdpr.ADVERTISING));
+        Assert.True(Gdpr.MTIsOpen());
+        PlayerPrefs.SetInt(Gdpr.ANALYTICS, 1);
+        Assert.False(Gdpr.GetChoose(Gdpr.ANALYTICS));
+        Assert.False(Gdpr.MTIsOpen());
+        Gdpr.ShowOnAppLaunch(null, null);
+        Assert.True(Gdpr.IsEu());
+    }
+
+    [Fact]
+    public void G10_ShowChartBoostTime_CooldownOnlyWithFullConsent()
+    {
+        Engine.Fresh();
+        int shown = 0;
+        Action count = () => shown++;
+        WJUtils.onInterstitialStart += count;
+        try
+        {
+            Common.s_preShowChartBoost = Time.realtimeSinceStartup - Common.ChartBoostCoolDown - 1;
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.LevelComplete, 2);
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.HomeScreen, 4);
+            Assert.Equal(1, shown);
+            Assert.Equal(2, Common.s_preAdsType);
+            PlayerPrefs.SetInt(Gdpr.ADVERTISING, 1);
+            Common.ShowChartBoostTime(true, true, WJUtils.ChartboostLocation.HomeScreen, 4);
+            Assert.Equal(2, shown);
+        }
+        finally
+        {
+            WJUtils.onInterstitialStart -= count;
+        }
+    }
+
+    [Fact]
+    public void G5_CanClick_ThrottlesEachKeyForItsSeconds()
+    {
+        Engine.Fresh();
+        Assert.True(WJUtils.CanClick("ClickSphere", 0.35f));
+        Assert.False(WJUtils.CanClick("ClickSphere", 0.35f));
+        Assert.True(WJUtils.CanClick("Other", 0.35f));
+        StandIn.Frames(0.4f);
+        Assert.True(WJUtils.CanClick("ClickSphere", 0.35f));
+    }
+}
