@@ -76,6 +76,7 @@ public class UILabel : UIWidget
 
 public class UITexture : UIBasicSprite
 {
+    public Texture mainTexture;
 }
 
 public class UIProgressBar : MonoBehaviour
