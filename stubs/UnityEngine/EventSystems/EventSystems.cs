@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.EventSystems: event data, the pointer handler interfaces, EventTrigger (virtual On*
-// methods) and the EventSystem, which turns the frame's touches into pointer events on the topmost enabled handler
-// whose RectTransform rect holds the touch: down on Began, up and (released over the same object) click on Ended.
+// methods) and the EventSystem, which turns the frame's touches into pointer events: the touch hits the topmost
+// enabled Graphic whose RectTransform rect holds it, and the event goes to the first object from there up that
+// handles it: down on Began, up and (released over the same handler) click on Ended.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -64,9 +65,11 @@ namespace UnityEngine.EventSystems
                 if (t.phase == TouchPhase.Began)
                 {
                     PointerEventData data = new PointerEventData(this) { pointerId = t.fingerId, position = t.position, pressPosition = t.position };
-                    data.pointerPress = Raycast(t.position);
+                    GameObject hit = Raycast(t.position);
+                    GameObject down = Handler<IPointerDownHandler>(hit);
+                    foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(down)) h.OnPointerDown(data);
+                    data.pointerPress = down != null ? down : Handler<IPointerClickHandler>(hit);
                     mPresses[t.fingerId] = data;
-                    foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(data.pointerPress)) h.OnPointerDown(data);
                 }
                 else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
                 {
@@ -75,12 +78,13 @@ namespace UnityEngine.EventSystems
                     mPresses.Remove(t.fingerId);
                     data.position = t.position;
                     foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(data.pointerPress)) h.OnPointerUp(data);
-                    if (t.phase == TouchPhase.Ended && data.pointerPress != null && Raycast(t.position) == data.pointerPress)
+                    if (t.phase == TouchPhase.Ended && data.pointerPress != null && Handler<IPointerClickHandler>(Raycast(t.position)) == data.pointerPress)
                         foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(data.pointerPress)) h.OnPointerClick(data);
                 }
             }
         }
 
+        /// <summary>The enabled T components on go (active).</summary>
         static List<T> Handlers<T>(GameObject go) where T : class
         {
             List<T> list = new List<T>();
@@ -90,20 +94,29 @@ namespace UnityEngine.EventSystems
             return list;
         }
 
-        /// <summary>The last (topmost) active handler object whose RectTransform rect, in screen pixels, holds pos.</summary>
+        /// <summary>The first object from go up its parents that handles T, as events bubble up in UGUI.</summary>
+        static GameObject Handler<T>(GameObject go) where T : class
+        {
+            for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+                if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
+            return null;
+        }
+
+        /// <summary>The object of the last (topmost) enabled Graphic whose RectTransform rect, in screen pixels, holds
+        /// pos (UGUI's graphic raycaster: a disabled Image takes no touches).</summary>
         static GameObject Raycast(Vector2 pos)
         {
             GameObject hit = null;
-            foreach (MonoBehaviour mb in StandIn.AllLive<MonoBehaviour>())
+            foreach (UI.Graphic g in StandIn.AllLive<UI.Graphic>())
             {
-                if (!(mb is IEventSystemHandler) || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
-                RectTransform rt = mb.GetComponent<RectTransform>();
+                if (!g.enabled || !g.gameObject.activeInHierarchy) continue;
+                RectTransform rt = g.GetComponent<RectTransform>();
                 if (rt == null) continue;
                 Vector2 h = rt.sizeDelta * 0.5f;
-                Transform t = mb.transform;
+                Transform t = g.transform;
                 Vector3 a = t.TransformPoint(new Vector3(-h.x, -h.y, 0f)), b = t.TransformPoint(new Vector3(h.x, h.y, 0f));
                 if (pos.x >= Mathf.Min(a.x, b.x) && pos.x <= Mathf.Max(a.x, b.x) && pos.y >= Mathf.Min(a.y, b.y) && pos.y <= Mathf.Max(a.y, b.y))
-                    hit = mb.gameObject;
+                    hit = g.gameObject;
             }
             return hit;
         }
