@@ -8,6 +8,7 @@ public static class UiAssets
     {
         StandIn.RegisterAsset("UI/MessageBox", MessageBoxPrefab());
         StandIn.RegisterAsset("UI/InfoDialog", InfoDialogPrefab());
+        StandIn.RegisterAsset("Animation/Button", new AnimationClip { name = "Button" });
         StandIn.RegisterScene("LoadingScene", BuildLoadingScene);
         StandIn.RegisterScene("LoadingBlankScene", () => new GameObject("LoadingBlankScene").AddComponent<LoadingBlankScene>());
     }

@@ -161,5 +161,12 @@ namespace DG.Tweening
                 done = f;
             });
         }
+
+        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Material m, float endValue, float duration)
+        {
+            Color from = default;
+            return DOTween.Tweener<Color, Color, ColorOptions>(m, duration, () => from = m.color,
+                f => { Color c = m.color; c.a = from.a + (endValue - from.a) * f; m.color = c; });
+        }
     }
 }

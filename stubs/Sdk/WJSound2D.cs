@@ -23,6 +23,11 @@ public static class WJSound2D
 
     static bool EffectsOn => !Mute && !MuteSoundEffect;
 
+    public static void PlayEffect(AudioClip clip, bool loop)
+    {
+        if (EffectsOn) Debug.Log("WJSound2D.PlayEffect(" + (clip != null ? clip.name : "null") + ", loop " + loop + ")");
+    }
+
     /// <summary>Plays the effect with that "group:name" key.</summary>
     public static void PlayEffect(string key)
     {

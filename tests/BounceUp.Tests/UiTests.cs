@@ -284,4 +284,165 @@ public class UiTests : IDisposable
         Assert.Contains("eventName:level_up - parameters:level,3", Log);
         Assert.Contains("price:0.99 - currency:USD", Log);
     }
+
+    // LBPopupMenu at the bottom-right corner with PopupMenu as its click target, as the pages hold it.
+    static LBPopupMenu LoadPopupMenuScene()
+    {
+        LBPopupMenu menu = null;
+        LoadUiScene("Page", root =>
+        {
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            foreach (string s in new[] { "but_menu_open", "but_home", "but_store", "but_info", "but_mgame", "but_music", "but_music_mute", "none" })
+                atlas.spriteList.Add(new UISpriteData { name = s, width = 100, height = 100 });
+            var go = new GameObject("PopupMenu");
+            go.transform.SetParent(root.transform, false);
+            go.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomRight;
+            menu = go.AddComponent<LBPopupMenu>();
+            menu.ButtonAtlas = atlas;
+            menu.ButtonMain = "but_menu_open";
+            menu.ButtonHorizontal = new List<string> { "but_home", "but_store" };
+            menu.ButtonVertical = new List<string> { "but_info", "but_mgame", "but_music" };
+            menu.ButtonHorizontalOutSide = new List<string>();
+            menu.ButtonVerticalOutSide = new List<string>();
+            menu.ButtonMusic = "but_music";
+            menu.ButtonMusicMute = "but_music_mute";
+            menu.ClickTarget = go;
+            menu.ClickTargetMethod = "OnPopupMenuClick";
+            go.AddComponent<PopupMenu>();
+        });
+        StandIn.Frames(0.2f);
+        return menu;
+    }
+
+    [Fact]
+    public void U5_PopupMenu_OpensButtonsOutWithMask_InfoButtonShowsDialogAndCloses()
+    {
+        LBPopupMenu menu = LoadPopupMenuScene();
+        Assert.Null(GameObject.Find("but_home"));
+
+        Click("but_menu_open");
+        StandIn.Frames(0.5f);
+        Vector3 main = GameObject.Find("but_menu_open").transform.localPosition;
+        Assert.True(menu.IsOpened);
+        Assert.Equal(main + new Vector3(-110f, 0f, 0f), GameObject.Find("but_home").transform.localPosition);
+        Assert.Equal(main + new Vector3(0f, 110f, 0f), GameObject.Find("but_info").transform.localPosition);
+        Assert.Equal(0.3f, GameObject.Find("Mask").GetComponent<UISprite>().alpha, 3);
+
+        Click("but_info");
+        StandIn.Frames(0.5f);
+        Assert.False(menu.IsOpened);
+        Assert.Null(GameObject.Find("but_home"));
+        Assert.Null(GameObject.Find("Mask"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<InfoDialog>());
+    }
+
+    [Fact]
+    public void U5_PopupMenu_MoreGamesRemoved_MaskTouchCloses_MusicButtonMutes()
+    {
+        LBPopupMenu menu = LoadPopupMenuScene();
+        Click("but_menu_open");
+        StandIn.Frames(0.5f);
+        Assert.Null(GameObject.Find("but_mgame"));
+        Assert.NotNull(GameObject.Find("but_store"));
+
+        Click("but_music");
+        Assert.True(WJSound2D.Mute);
+        Assert.NotNull(GameObject.Find("but_music_mute"));
+
+        Player.Tap(Player.Centre);
+        StandIn.Frames(0.5f);
+        Assert.False(menu.IsOpened);
+        Assert.Null(GameObject.Find("Mask"));
+    }
+
+    [Fact]
+    public void U6_Snapshot_ShownAspectFitted_ButtonsShareMailSaveAndClose()
+    {
+        Snapshot snapshot = null;
+        LBSnapshot panel = null;
+        LoadUiScene("Page", root =>
+        {
+            var go = new GameObject("Snapshot");
+            go.transform.SetParent(root.transform, false);
+            go.AddComponent<UIPanel>();
+            go.AddComponent<UIAnchor>();
+            new GameObject("MaskTexture").transform.SetParent(go.transform, false);
+            GameObject.Find("MaskTexture").AddComponent<UISprite>();
+            var bg = new GameObject("SnapshotBg");
+            bg.transform.SetParent(go.transform, false);
+            var tex = new GameObject("SnapshotTexture");
+            tex.transform.SetParent(bg.transform, false);
+            UITexture texture = tex.AddComponent<UITexture>();
+            texture.width = 400;
+            texture.height = 300;
+            string[] names = { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                var b = new GameObject(names[i]);
+                b.transform.SetParent(bg.transform, false);
+                b.transform.localPosition = new Vector3(-300f + 200f * i, -250f, 0f);
+                b.AddComponent<UISprite>().depth = 5;
+                b.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 0f);
+                b.AddComponent<UIButton>();
+            }
+            snapshot = go.AddComponent<Snapshot>();
+            panel = go.AddComponent<LBSnapshot>();
+            panel.ButtonClickTarget = go;
+            panel.ButtonClickTargetMethod = "OnSnapshotButtonClick";
+        });
+        bool closed = false;
+        snapshot.OnClickClose += () => closed = true;
+
+        panel.ShowSnapshot(new Texture2D(600, 600));
+        StandIn.Frame();
+        Assert.Equal(0.75f, GameObject.Find("SnapshotBg").transform.localScale.x, 3);
+        Assert.Equal(0.3f, GameObject.Find("MaskTexture").GetComponent<UISprite>().alpha, 3);
+
+        Click("ButtonShare");
+        Click("ButtonEmail");
+        Click("ButtonPhotos");
+        Click("ButtonClose");
+        Assert.Contains("WJUtils.SharePhoto(" + Application.persistentDataPath + "/LastScreenshot.png, fbYOUR_FACEBOOK_APP_ID", Log);
+        Assert.Contains("WJUtils.SendEMail(|Bounce Up!|Look at the best app for you!", Log);
+        Assert.Contains("WJUtils.SaveLastScreenshotToSystemAlbum(BounceUp)", Log);
+        Assert.Null(GameObject.Find("SnapshotBg"));
+        Assert.True(closed);
+    }
+
+    [Fact]
+    public void U13_ButtonEffect_ClickPlaysTheButtonAnimationAndSound()
+    {
+        LoadUiScene("Page", root =>
+        {
+            var go = new GameObject("Play");
+            go.transform.SetParent(root.transform, false);
+            go.AddComponent<UISprite>();
+            go.AddComponent<BoxCollider>().size = new Vector3(200f, 80f, 0f);
+            go.AddComponent<UIButton>();
+            go.AddComponent<ButtonEffect>();
+        });
+
+        Click("Play");
+
+        Assert.True(GameObject.Find("Play").GetComponent<Animation>().IsPlaying("Button(Clone)"));
+        Assert.Contains("WJSound2D.PlayEffect(Common:button)", Log);
+    }
+
+    [Fact]
+    public void U13_IphoneXFit_MovesTheAnchorDownOnIphoneXOnly()
+    {
+        StandIn.SetScreen(1125, 2436);
+        LoadUiScene("Page", root => new GameObject("TopBar").AddComponent<UIAnchor>().enabled = false);
+        GameObject.Find("TopBar").AddComponent<IphoneXFit>();
+        StandIn.Frame();
+        UIAnchor anchor = GameObject.Find("TopBar").GetComponent<UIAnchor>();
+        Assert.Equal(new Vector2(0f, -0.05f), anchor.relativeOffset);
+        Assert.True(anchor.enabled);
+
+        StandIn.SetScreen(640, 1136);
+        var other = new GameObject("BottomBar").AddComponent<UIAnchor>();
+        other.gameObject.AddComponent<IphoneXFit>();
+        StandIn.Frame();
+        Assert.Equal(Vector2.zero, other.relativeOffset);
+    }
 }
