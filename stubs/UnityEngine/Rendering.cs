@@ -20,6 +20,7 @@ namespace UnityEngine
 
     static class FrameHooks
     {
+#pragma warning disable CA2255 // the stand-in library is the engine here: its hooks are set up when it loads
         [ModuleInitializer]
         internal static void Subscribe()
         {
@@ -28,6 +29,7 @@ namespace UnityEngine
             StandIn.onAfterUpdate += Animation.AdvanceAll;
             StandIn.onRender += Render;
         }
+#pragma warning restore CA2255
 
         static void Render()
         {
