@@ -249,6 +249,7 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
+                    if (bodies[i] is null && bodies[j] is null) continue; // most pairs: plain reference test first
                     Collider a = all[i], b = all[j];
                     if (a == null || b == null || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || sIgnored.Contains((a, b)) || !boxes[i].Intersects(boxes[j]))
                         continue;
