@@ -16,14 +16,15 @@ public static class GameScenes
         StandIn.RegisterAsset("UI/Prefab/Dialog/NewSkinUnlock", SkinDialogPrefab());
     }
 
-    // ApplicationScene (kept by WJApplication) with GameManagers and AdsManager under it, so they are kept too.
+    // One kept object (WJApplication keeps its own object) holding ApplicationScene, GameManagers and AdsManager. As a
+    // root, GameManagers parents its disc pool to no object, so each play scene's pool goes with that scene.
     // GameManagers' values: a tap dives at 60 units/s, a hit bounces up at 40 (50 after three middle hits, 70 off a
     // bouncing disc) against a gravity of 60 units/s², while the ball moves right at 16 units/s (a disc column every
     // 0.625 s, 10 units apart).
     static void BuildLaunch()
     {
         var app = new GameObject("ApplicationScene");
-        GameManagers gm = Child(app, "GameManagers", Vector3.zero).AddComponent<GameManagers>();
+        GameManagers gm = app.AddComponent<GameManagers>();
         gm.VX = 16f;
         gm.V0 = -60f;
         gm.V1 = 40f;
@@ -32,7 +33,7 @@ public static class GameScenes
         gm.velocityDrag = -60f;
         gm.FractForce = 8f;
         gm.PauseMove = true;
-        Child(app, "AdsManager", Vector3.zero).AddComponent<AdsManager>();
+        app.AddComponent<AdsManager>();
         app.AddComponent<ApplicationScene>();
     }
 
