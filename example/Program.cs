@@ -30,7 +30,8 @@ public static class Program
         StandIn.SetScreen(width, height);
         Registry.RegisterAll();
         Registry.Start();
-        StandIn.Frame();
+        StandIn.Frames(0.2f);
+        Console.WriteLine(Player.Describe());
         for (string line; (line = Console.ReadLine()) != null;)
         {
             if (line.Trim() == "quit") break;
