@@ -25,6 +25,7 @@ public static class Launcher
     static void Start(bool eu)
     {
         WJUtils.ResetForStandIn();
+        AppsFlyerEventHelper.ResetForStandIn();
         MTHelper.Sent.Clear();
         WJUtils.IsEUPlayerForStandIn = eu;
         TopGdprTips.isshow = TopGdprTips.ButtonShow = false;

@@ -38,6 +38,7 @@ public class MenuJobTests
         Click("Switch_Analytics");
         Click("ThirdPageAccept");
         Assert.Contains("@2014: Are you sure?", Screen());
+        Assert.False(AppsFlyerEventHelper.IsTrackingStopped);
         Click("FourthPageNext");
         Assert.Equal(1, PlayerPrefs.GetInt(Gdpr.ANALYTICS));
         Assert.Equal(0, PlayerPrefs.GetInt(Gdpr.ADVERTISING));
