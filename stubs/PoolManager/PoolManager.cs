@@ -1,7 +1,9 @@
 // Stand-in for PathologicalGames' PoolManager: the Pools dictionary of SpawnPools; a SpawnPool keeps one PrefabPool per
-// prefab, spawns (reusing despawned instances), despawns (at once or after a delay) and leaves Pools when destroyed.
+// prefab, spawns (reusing despawned instances), despawns (at once or after a delay) and, when destroyed, leaves Pools
+// and destroys its instances.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace PathologicalGames
@@ -161,6 +163,13 @@ namespace PathologicalGames
             return prefabPools.Find(p => p.spawned.Contains(instance) || p.despawned.Contains(instance));
         }
 
-        void OnDestroy() { PoolManager.Pools.Remove(this); }
+        /// <summary>A destroyed pool takes all its instances with it, wherever they were parented.</summary>
+        void OnDestroy()
+        {
+            PoolManager.Pools.Remove(this);
+            foreach (var pp in prefabPools)
+                foreach (var inst in pp.spawned.Concat(pp.despawned))
+                    if (inst != null) Destroy(inst.gameObject);
+        }
     }
 }
