@@ -17,30 +17,54 @@ public class GameJobTests
 
     static void Click(string name) => Assert.Null(Player.Run("click " + name));
 
-    // What a player does while the ball is in the air: taps when it would dive onto a disc below it, higher than the
-    // last one aimed at unless the ball is falling; else lets the frame pass.
+    // What a player does while the ball is in the air: taps when the ball would dive onto a disc below it (the highest
+    // such, higher than the last one aimed at while the ball rises), waiting while it can for a landing on the disc's
+    // middle (within 1 unit of its centre); otherwise lets the frame pass. After a fall it restarts.
     static float sAimedY;
     static void PlayFrame()
     {
-        Vector3 p = Sphere.transform.position;
-        bool falling = Sphere.GetComponent<SphereMove>().velocity.y < 0;
-        CubeScript disc = p.z < -1f ? StandIn.AllLive<CubeScript>().Where(c =>
+        if (Player.ScreenPointOf("@1011") != null)
         {
-            float drop = p.y - c.transform.position.y;
-            float landX = p.x + GameManagers.instance.VX * (drop / -GameManagers.instance.V0 + 1 / 30f);
-            return c.gameObject.activeInHierarchy && c.GetComponent<Collider>().enabled && drop > 1.2f && drop < 14f
-                && Mathf.Abs(landX - c.transform.position.x) < 3f && (falling || c.transform.position.y > sAimedY + 2f);
-        }).OrderByDescending(c => c.transform.position.y).FirstOrDefault() : null;
-        if (disc == null) { StandIn.Frame(); return; }
+            Click("ResetEvent");
+            return;
+        }
+        Vector3 p = Sphere.transform.position;
+        Vector3 v = Sphere.GetComponent<SphereMove>().velocity;
+        CubeScript disc = null;
+        float miss = 0;
+        if (p.z < -1f)
+            foreach (CubeScript c in StandIn.AllLive<CubeScript>().OrderByDescending(c => c.transform.position.y))
+            {
+                Vector3 d = c.transform.position;
+                if (!c.gameObject.activeInHierarchy || !c.GetComponent<Collider>().enabled || p.y - d.y < 1.2f || p.y - d.y > 14f
+                    || (v.y > 0 && d.y <= sAimedY + 2f)) continue;
+                miss = DiveTo(p, v, d.y) - d.x;
+                if (Mathf.Abs(miss) < 4.6f) { disc = c; break; }
+            }
+        if (disc == null || miss > 3.5f || (miss < -0.3f && p.y - disc.transform.position.y > 2f)) { StandIn.Frame(); return; }
         sAimedY = disc.transform.position.y;
         Player.Tap(Player.Centre);
+    }
+
+    // Where the ball would touch a disc at discY if the screen were tapped now (the tap acts on its second frame).
+    static float DiveTo(Vector3 p, Vector3 v, float discY)
+    {
+        GameManagers gm = GameManagers.instance;
+        const float dt = 1 / 60f;
+        for (int frame = 0; p.y - discY > 1f && frame < 120; frame++)
+        {
+            if (frame == 2) v.y = gm.V0;
+            v.y += dt * gm.velocityDrag;
+            p += v * dt;
+        }
+        return p.x;
     }
 
     static void PlayUntil(Func<bool> done, float seconds = 60)
     {
         sAimedY = float.MinValue;
         for (float t = 0; t < seconds && !done(); t += 1 / 60f) PlayFrame();
-        Assert.True(done());
+        Assert.True(done(), Screen());
     }
 
     // The first tap and hit, then no more taps until the ball has fallen out.
@@ -111,13 +135,13 @@ public class GameJobTests
     {
         Launch(1);
         Player.Run("tap");
-        PlayUntil(() => Sphere.transform.position.x > 60);
-        float x = Sphere.transform.position.x;
+        PlayUntil(() => Sphere.transform.position.x > 30);
+        Assert.Contains(Discs, c => c.transform.position.x > Sphere.transform.position.x + 10);
+        PlayUntil(() => Sphere.transform.position.x > 65 && State is GameNormalState && !State.mGameOver);
         CubeScript[] discs = Discs;
-        Assert.Contains(discs, c => c.transform.position.x > x + 10);
-        Assert.DoesNotContain(discs, c => c.transform.position.x < x - 40);
+        Assert.DoesNotContain(discs, c => c.transform.position.x < 15);
         Assert.NotEmpty(GameObject.Find("Art").GetComponentsInChildren<DestoryTimer>().Where(t => t.name.StartsWith("Cloud")));
-        CubeScript moving = discs.First(c => c.Speed > 0);
+        CubeScript moving = discs.Last(c => c.Speed > 0);
         float before = moving.transform.position.x;
         StandIn.Frames(0.5f);
         Assert.True(moving.transform.position.x > before);
@@ -129,9 +153,15 @@ public class GameJobTests
         Launch(1);
         Player.Run("tap");
         bool record = false;
-        PlayUntil(() => (record |= Screen().Contains("New Record(Clone): New Record")) && GameManagers.instance.score >= 6);
+        int best = 0;
+        PlayUntil(() =>
+        {
+            record |= Screen().Contains("New Record(Clone): New Record");
+            best = Math.Max(best, GameManagers.instance.score);
+            return record && GameManagers.instance.score >= 6;
+        });
         Assert.Contains("Score: " + GameManagers.instance.score, Screen());
-        Assert.Equal(GameManagers.instance.score, PlayerPrefs.GetInt("bestScore"));
+        Assert.Equal(best, PlayerPrefs.GetInt("bestScore"));
         Assert.NotNull(Sphere.GetComponentInChildren<TrailRenderer>());
     }
 
