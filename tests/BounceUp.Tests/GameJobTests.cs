@@ -270,7 +270,7 @@ public class GameJobTests
         RelaunchNextDay("loginDate", "firstLoginDate");
         Assert.Equal(2, PlayerPrefs.GetInt("loginDays"));
         Assert.Equal(1, PlayerPrefs.GetInt("Day 1 Retained"));
-        Assert.Contains(MTHelper.Sent, e => e.EndsWith(": Day 1 Retained"));
+        Assert.Contains("AF+FB: Day 1 Retained", MTHelper.Sent);
         Player.Run("focus off");
         Player.Run("focus on");
         Assert.Equal(2, PlayerPrefs.GetInt("loginDays"));
