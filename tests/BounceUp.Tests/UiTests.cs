@@ -33,6 +33,24 @@ public class UiTests : IDisposable
 
     static void Click(string name) { Player.Tap(Player.ScreenPointOf(name).Value); }
 
+    static GameObject Child(GameObject parent, string name, float x = 0f, float y = 0f)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        return go;
+    }
+
+    // An NGUI button as a prefab holds one: sprite, collider of its size, UIButton.
+    static GameObject Button(GameObject parent, string name, float x = 0f, float y = 0f)
+    {
+        GameObject go = Child(parent, name, x, y);
+        go.AddComponent<UISprite>().depth = 5;
+        go.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 0f);
+        go.AddComponent<UIButton>();
+        return go;
+    }
+
     [Fact]
     public void U1_LoadingScene_GotoScene_FadesThroughBlankSceneToTarget()
     {
@@ -294,8 +312,7 @@ public class UiTests : IDisposable
             UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
             foreach (string s in new[] { "but_menu_open", "but_home", "but_store", "but_info", "but_mgame", "but_music", "but_music_mute", "none" })
                 atlas.spriteList.Add(new UISpriteData { name = s, width = 100, height = 100 });
-            var go = new GameObject("PopupMenu");
-            go.transform.SetParent(root.transform, false);
+            GameObject go = Child(root, "PopupMenu");
             go.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomRight;
             menu = go.AddComponent<LBPopupMenu>();
             menu.ButtonAtlas = atlas;
@@ -362,29 +379,17 @@ public class UiTests : IDisposable
         LBSnapshot panel = null;
         LoadUiScene("Page", root =>
         {
-            var go = new GameObject("Snapshot");
-            go.transform.SetParent(root.transform, false);
+            GameObject go = Child(root, "Snapshot");
             go.AddComponent<UIPanel>();
             go.AddComponent<UIAnchor>();
-            new GameObject("MaskTexture").transform.SetParent(go.transform, false);
-            GameObject.Find("MaskTexture").AddComponent<UISprite>();
-            var bg = new GameObject("SnapshotBg");
-            bg.transform.SetParent(go.transform, false);
-            var tex = new GameObject("SnapshotTexture");
-            tex.transform.SetParent(bg.transform, false);
-            UITexture texture = tex.AddComponent<UITexture>();
+            Child(go, "MaskTexture").AddComponent<UISprite>();
+            GameObject bg = Child(go, "SnapshotBg");
+            UITexture texture = Child(bg, "SnapshotTexture").AddComponent<UITexture>();
             texture.width = 400;
             texture.height = 300;
             string[] names = { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" };
             for (int i = 0; i < names.Length; i++)
-            {
-                var b = new GameObject(names[i]);
-                b.transform.SetParent(bg.transform, false);
-                b.transform.localPosition = new Vector3(-300f + 200f * i, -250f, 0f);
-                b.AddComponent<UISprite>().depth = 5;
-                b.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 0f);
-                b.AddComponent<UIButton>();
-            }
+                Button(bg, names[i], -300f + 200f * i, -250f);
             snapshot = go.AddComponent<Snapshot>();
             panel = go.AddComponent<LBSnapshot>();
             panel.ButtonClickTarget = go;
@@ -412,15 +417,7 @@ public class UiTests : IDisposable
     [Fact]
     public void U13_ButtonEffect_ClickPlaysTheButtonAnimationAndSound()
     {
-        LoadUiScene("Page", root =>
-        {
-            var go = new GameObject("Play");
-            go.transform.SetParent(root.transform, false);
-            go.AddComponent<UISprite>();
-            go.AddComponent<BoxCollider>().size = new Vector3(200f, 80f, 0f);
-            go.AddComponent<UIButton>();
-            go.AddComponent<ButtonEffect>();
-        });
+        LoadUiScene("Page", root => Button(root, "Play").AddComponent<ButtonEffect>());
 
         Click("Play");
 
