@@ -163,25 +163,6 @@ public class UiTests : IDisposable
         Assert.Equal(new[] { true, true, true }, new[] { shown(all, "Yes"), shown(all, "No"), shown(all, "Ok") });
     }
 
-    [Fact]
-    public void U4_InfoDialog_ButtonsOpenPageMailRatingAndClose()
-    {
-        LoadUiScene("Page");
-        InfoDialog.ShowDialog();
-        StandIn.Frames(0.5f);
-
-        Click("ButtonFacebook");
-        Click("ButtonEmail");
-        Click("ButtonRate");
-        Assert.Contains("WJUtils.OpenURL(http://www.facebook.com/ExampleGameStudio)", Log);
-        Assert.Contains("WJUtils.SendEMail(contact@gamestudio.example|Feedback about Bounce Up!(Android) V1.0)", Log);
-        Assert.Contains("WJUtils.PromptForRating(If you like this game", Log);
-
-        Click("ButtonClose");
-        StandIn.Frames(0.5f);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<InfoDialog>());
-    }
-
     // A dialog hidden twice (two quick clicks) runs its hide once.
     class CountingDialog : PopupBoxBase
     {
@@ -208,99 +189,22 @@ public class UiTests : IDisposable
     }
 
     [Fact]
-    public void U10_JumpyNumber_LabelStepsTowardTheValue()
+    public void U4_InfoDialog_ButtonsOpenPageMailRatingAndClose()
     {
         LoadUiScene("Page");
-        var go = new GameObject("Score");
-        UILabel label = go.AddComponent<UILabel>();
-        JumpyNumber number = go.AddComponent<JumpyNumber>();
-        number.SuffixStr = " pts";
-        StandIn.Frame();
-        Assert.Equal("0 pts", label.text);
+        InfoDialog.ShowDialog();
+        StandIn.Frames(0.5f);
 
-        number.ResultValue = 100;
-        var shown = new List<string>();
-        for (int i = 0; i < 200; i++)
-        {
-            StandIn.Frame();
-            if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
-        }
+        Click("ButtonFacebook");
+        Click("ButtonEmail");
+        Click("ButtonRate");
+        Assert.Contains("WJUtils.OpenURL(http://www.facebook.com/ExampleGameStudio)", Log);
+        Assert.Contains("WJUtils.SendEMail(contact@gamestudio.example|Feedback about Bounce Up!(Android) V1.0)", Log);
+        Assert.Contains("WJUtils.PromptForRating(If you like this game", Log);
 
-        Assert.Equal(new[] { "0 pts", "20 pts", "36 pts", "48 pts" }, shown.GetRange(0, 4));
-        Assert.Equal("100 pts", label.text);
-        Assert.Contains("WJSound2D.PlayEffect(Common:clock)", Log);
-    }
-
-    [Fact]
-    public void U10_JumpyNumber_StepsDownByAtLeastOne_SilentWhenMuted()
-    {
-        LoadUiScene("Page");
-        var go = new GameObject("Score");
-        UILabel label = go.AddComponent<UILabel>();
-        JumpyNumber number = go.AddComponent<JumpyNumber>();
-        StandIn.Frame();
-        WJSound2D.MuteSoundEffect = true;
-
-        number.SetCurValue(3);
-        number.ResultValue = 1;
-        StandIn.Frames(0.15f);
-        Assert.Equal("2", label.text);
-        StandIn.Frames(0.15f);
-        Assert.Equal("1", label.text);
-        Assert.DoesNotContain("Common:clock", Log);
-    }
-
-    class Panel : DirtyObject
-    {
-        public int refreshes;
-        protected override void OnDoRefresh() { refreshes++; }
-    }
-
-    [Fact]
-    public void U13_DirtyObject_RefreshesOncePerDirty()
-    {
-        LoadUiScene("Page");
-        Panel panel = new GameObject("Panel").AddComponent<Panel>();
-        StandIn.Frames(0.2f);
-        Assert.Equal(1, panel.refreshes);
-
-        panel.Dirty();
-        panel.Dirty();
-        StandIn.Frames(0.2f);
-        Assert.Equal(2, panel.refreshes);
-    }
-
-    [Fact]
-    public void U13_BillBoardFacesTheCamera_GyroControllerFollowsTheGyro()
-    {
-        LoadUiScene("Page");
-        var camGo = new GameObject("Main Camera") { tag = "MainCamera" };
-        camGo.AddComponent<Camera>();
-        camGo.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
-        BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
-        GyroController gyro = new GameObject("Gyro").AddComponent<GyroController>();
-        StandIn.SetGyro(Quaternion.identity);
-        StandIn.Frame();
-        gyro.AttachGyro();
-
-        StandIn.SetGyro(Quaternion.Euler(0f, 0f, 30f));
-        StandIn.Frame();
-        gyro.ForceUpdate();
-
-        Assert.True(Vector3.Angle(board.transform.forward, camGo.transform.forward) < 0.01f);
-        Assert.True(Quaternion.Angle(gyro.transform.rotation, Quaternion.identity) > 29f);
-    }
-
-    [Fact]
-    public void U13_ShareMoreAndFacebookEventsAreSentToTheNativeSide()
-    {
-        NCUtils.ShareMore("Play with me", "http://example.com", "/tmp/shot.png");
-        FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
-        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
-
-        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
-        Assert.Contains("eventName:level_up - parameters:level,3", Log);
-        Assert.Contains("price:0.99 - currency:USD", Log);
+        Click("ButtonClose");
+        StandIn.Frames(0.5f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<InfoDialog>());
     }
 
     // LBPopupMenu at the bottom-right corner with PopupMenu as its click target, as the pages hold it.
@@ -415,6 +319,49 @@ public class UiTests : IDisposable
     }
 
     [Fact]
+    public void U10_JumpyNumber_LabelStepsTowardTheValue()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        number.SuffixStr = " pts";
+        StandIn.Frame();
+        Assert.Equal("0 pts", label.text);
+
+        number.ResultValue = 100;
+        var shown = new List<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            StandIn.Frame();
+            if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
+        }
+
+        Assert.Equal(new[] { "0 pts", "20 pts", "36 pts", "48 pts" }, shown.GetRange(0, 4));
+        Assert.Equal("100 pts", label.text);
+        Assert.Contains("WJSound2D.PlayEffect(Common:clock)", Log);
+    }
+
+    [Fact]
+    public void U10_JumpyNumber_StepsDownByAtLeastOne_SilentWhenMuted()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        StandIn.Frame();
+        WJSound2D.MuteSoundEffect = true;
+
+        number.SetCurValue(3);
+        number.ResultValue = 1;
+        StandIn.Frames(0.15f);
+        Assert.Equal("2", label.text);
+        StandIn.Frames(0.15f);
+        Assert.Equal("1", label.text);
+        Assert.DoesNotContain("Common:clock", Log);
+    }
+
+    [Fact]
     public void U13_ButtonEffect_ClickPlaysTheButtonAnimationAndSound()
     {
         LoadUiScene("Page", root => Button(root, "Play").AddComponent<ButtonEffect>());
@@ -441,5 +388,58 @@ public class UiTests : IDisposable
         other.gameObject.AddComponent<IphoneXFit>();
         StandIn.Frame();
         Assert.Equal(Vector2.zero, other.relativeOffset);
+    }
+
+    class Panel : DirtyObject
+    {
+        public int refreshes;
+        protected override void OnDoRefresh() { refreshes++; }
+    }
+
+    [Fact]
+    public void U13_DirtyObject_RefreshesOncePerDirty()
+    {
+        LoadUiScene("Page");
+        Panel panel = new GameObject("Panel").AddComponent<Panel>();
+        StandIn.Frames(0.2f);
+        Assert.Equal(1, panel.refreshes);
+
+        panel.Dirty();
+        panel.Dirty();
+        StandIn.Frames(0.2f);
+        Assert.Equal(2, panel.refreshes);
+    }
+
+    [Fact]
+    public void U13_BillBoardFacesTheCamera_GyroControllerFollowsTheGyro()
+    {
+        LoadUiScene("Page");
+        var camGo = new GameObject("Main Camera") { tag = "MainCamera" };
+        camGo.AddComponent<Camera>();
+        camGo.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
+        BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
+        GyroController gyro = new GameObject("Gyro").AddComponent<GyroController>();
+        StandIn.SetGyro(Quaternion.identity);
+        StandIn.Frame();
+        gyro.AttachGyro();
+
+        StandIn.SetGyro(Quaternion.Euler(0f, 0f, 30f));
+        StandIn.Frame();
+        gyro.ForceUpdate();
+
+        Assert.True(Vector3.Angle(board.transform.forward, camGo.transform.forward) < 0.01f);
+        Assert.True(Quaternion.Angle(gyro.transform.rotation, Quaternion.identity) > 29f);
+    }
+
+    [Fact]
+    public void U13_ShareMoreAndFacebookEventsAreSentToTheNativeSide()
+    {
+        NCUtils.ShareMore("Play with me", "http://example.com", "/tmp/shot.png");
+        FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
+        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
+
+        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
+        Assert.Contains("eventName:level_up - parameters:level,3", Log);
+        Assert.Contains("price:0.99 - currency:USD", Log);
     }
 }
