@@ -33,6 +33,24 @@ public class UiTests : IDisposable
 
     static void Click(string name) { Player.Tap(Player.ScreenPointOf(name).Value); }
 
+    static GameObject Child(GameObject parent, string name, float x = 0f, float y = 0f)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        return go;
+    }
+
+    // An NGUI button as a prefab holds one: sprite, collider of its size, UIButton.
+    static GameObject Button(GameObject parent, string name, float x = 0f, float y = 0f)
+    {
+        GameObject go = Child(parent, name, x, y);
+        go.AddComponent<UISprite>().depth = 5;
+        go.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 0f);
+        go.AddComponent<UIButton>();
+        return go;
+    }
+
     [Fact]
     public void U1_LoadingScene_GotoScene_FadesThroughBlankSceneToTarget()
     {
@@ -145,25 +163,6 @@ public class UiTests : IDisposable
         Assert.Equal(new[] { true, true, true }, new[] { shown(all, "Yes"), shown(all, "No"), shown(all, "Ok") });
     }
 
-    [Fact]
-    public void U4_InfoDialog_ButtonsOpenPageMailRatingAndClose()
-    {
-        LoadUiScene("Page");
-        InfoDialog.ShowDialog();
-        StandIn.Frames(0.5f);
-
-        Click("ButtonFacebook");
-        Click("ButtonEmail");
-        Click("ButtonRate");
-        Assert.Contains("WJUtils.OpenURL(http://www.facebook.com/ExampleGameStudio)", Log);
-        Assert.Contains("WJUtils.SendEMail(contact@gamestudio.example|Feedback about Bounce Up!(Android) V1.0)", Log);
-        Assert.Contains("WJUtils.PromptForRating(If you like this game", Log);
-
-        Click("ButtonClose");
-        StandIn.Frames(0.5f);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<InfoDialog>());
-    }
-
     // A dialog hidden twice (two quick clicks) runs its hide once.
     class CountingDialog : PopupBoxBase
     {
@@ -190,99 +189,22 @@ public class UiTests : IDisposable
     }
 
     [Fact]
-    public void U10_JumpyNumber_LabelStepsTowardTheValue()
+    public void U4_InfoDialog_ButtonsOpenPageMailRatingAndClose()
     {
         LoadUiScene("Page");
-        var go = new GameObject("Score");
-        UILabel label = go.AddComponent<UILabel>();
-        JumpyNumber number = go.AddComponent<JumpyNumber>();
-        number.SuffixStr = " pts";
-        StandIn.Frame();
-        Assert.Equal("0 pts", label.text);
+        InfoDialog.ShowDialog();
+        StandIn.Frames(0.5f);
 
-        number.ResultValue = 100;
-        var shown = new List<string>();
-        for (int i = 0; i < 200; i++)
-        {
-            StandIn.Frame();
-            if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
-        }
+        Click("ButtonFacebook");
+        Click("ButtonEmail");
+        Click("ButtonRate");
+        Assert.Contains("WJUtils.OpenURL(http://www.facebook.com/ExampleGameStudio)", Log);
+        Assert.Contains("WJUtils.SendEMail(contact@gamestudio.example|Feedback about Bounce Up!(Android) V1.0)", Log);
+        Assert.Contains("WJUtils.PromptForRating(If you like this game", Log);
 
-        Assert.Equal(new[] { "0 pts", "20 pts", "36 pts", "48 pts" }, shown.GetRange(0, 4));
-        Assert.Equal("100 pts", label.text);
-        Assert.Contains("WJSound2D.PlayEffect(Common:clock)", Log);
-    }
-
-    [Fact]
-    public void U10_JumpyNumber_StepsDownByAtLeastOne_SilentWhenMuted()
-    {
-        LoadUiScene("Page");
-        var go = new GameObject("Score");
-        UILabel label = go.AddComponent<UILabel>();
-        JumpyNumber number = go.AddComponent<JumpyNumber>();
-        StandIn.Frame();
-        WJSound2D.MuteSoundEffect = true;
-
-        number.SetCurValue(3);
-        number.ResultValue = 1;
-        StandIn.Frames(0.15f);
-        Assert.Equal("2", label.text);
-        StandIn.Frames(0.15f);
-        Assert.Equal("1", label.text);
-        Assert.DoesNotContain("Common:clock", Log);
-    }
-
-    class Panel : DirtyObject
-    {
-        public int refreshes;
-        protected override void OnDoRefresh() { refreshes++; }
-    }
-
-    [Fact]
-    public void U13_DirtyObject_RefreshesOncePerDirty()
-    {
-        LoadUiScene("Page");
-        Panel panel = new GameObject("Panel").AddComponent<Panel>();
-        StandIn.Frames(0.2f);
-        Assert.Equal(1, panel.refreshes);
-
-        panel.Dirty();
-        panel.Dirty();
-        StandIn.Frames(0.2f);
-        Assert.Equal(2, panel.refreshes);
-    }
-
-    [Fact]
-    public void U13_BillBoardFacesTheCamera_GyroControllerFollowsTheGyro()
-    {
-        LoadUiScene("Page");
-        var camGo = new GameObject("Main Camera") { tag = "MainCamera" };
-        camGo.AddComponent<Camera>();
-        camGo.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
-        BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
-        GyroController gyro = new GameObject("Gyro").AddComponent<GyroController>();
-        StandIn.SetGyro(Quaternion.identity);
-        StandIn.Frame();
-        gyro.AttachGyro();
-
-        StandIn.SetGyro(Quaternion.Euler(0f, 0f, 30f));
-        StandIn.Frame();
-        gyro.ForceUpdate();
-
-        Assert.True(Vector3.Angle(board.transform.forward, camGo.transform.forward) < 0.01f);
-        Assert.True(Quaternion.Angle(gyro.transform.rotation, Quaternion.identity) > 29f);
-    }
-
-    [Fact]
-    public void U13_ShareMoreAndFacebookEventsAreSentToTheNativeSide()
-    {
-        NCUtils.ShareMore("Play with me", "http://example.com", "/tmp/shot.png");
-        FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
-        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
-
-        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
-        Assert.Contains("eventName:level_up - parameters:level,3", Log);
-        Assert.Contains("price:0.99 - currency:USD", Log);
+        Click("ButtonClose");
+        StandIn.Frames(0.5f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<InfoDialog>());
     }
 
     // LBPopupMenu at the bottom-right corner with PopupMenu as its click target, as the pages hold it.
@@ -294,8 +216,7 @@ public class UiTests : IDisposable
             UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
             foreach (string s in new[] { "but_menu_open", "but_home", "but_store", "but_info", "but_mgame", "but_music", "but_music_mute", "none" })
                 atlas.spriteList.Add(new UISpriteData { name = s, width = 100, height = 100 });
-            var go = new GameObject("PopupMenu");
-            go.transform.SetParent(root.transform, false);
+            GameObject go = Child(root, "PopupMenu");
             go.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomRight;
             menu = go.AddComponent<LBPopupMenu>();
             menu.ButtonAtlas = atlas;
@@ -362,29 +283,17 @@ public class UiTests : IDisposable
         LBSnapshot panel = null;
         LoadUiScene("Page", root =>
         {
-            var go = new GameObject("Snapshot");
-            go.transform.SetParent(root.transform, false);
+            GameObject go = Child(root, "Snapshot");
             go.AddComponent<UIPanel>();
             go.AddComponent<UIAnchor>();
-            new GameObject("MaskTexture").transform.SetParent(go.transform, false);
-            GameObject.Find("MaskTexture").AddComponent<UISprite>();
-            var bg = new GameObject("SnapshotBg");
-            bg.transform.SetParent(go.transform, false);
-            var tex = new GameObject("SnapshotTexture");
-            tex.transform.SetParent(bg.transform, false);
-            UITexture texture = tex.AddComponent<UITexture>();
+            Child(go, "MaskTexture").AddComponent<UISprite>();
+            GameObject bg = Child(go, "SnapshotBg");
+            UITexture texture = Child(bg, "SnapshotTexture").AddComponent<UITexture>();
             texture.width = 400;
             texture.height = 300;
             string[] names = { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" };
             for (int i = 0; i < names.Length; i++)
-            {
-                var b = new GameObject(names[i]);
-                b.transform.SetParent(bg.transform, false);
-                b.transform.localPosition = new Vector3(-300f + 200f * i, -250f, 0f);
-                b.AddComponent<UISprite>().depth = 5;
-                b.AddComponent<BoxCollider>().size = new Vector3(100f, 60f, 0f);
-                b.AddComponent<UIButton>();
-            }
+                Button(bg, names[i], -300f + 200f * i, -250f);
             snapshot = go.AddComponent<Snapshot>();
             panel = go.AddComponent<LBSnapshot>();
             panel.ButtonClickTarget = go;
@@ -410,17 +319,52 @@ public class UiTests : IDisposable
     }
 
     [Fact]
+    public void U10_JumpyNumber_LabelStepsTowardTheValue()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        number.SuffixStr = " pts";
+        StandIn.Frame();
+        Assert.Equal("0 pts", label.text);
+
+        number.ResultValue = 100;
+        var shown = new List<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            StandIn.Frame();
+            if (shown.Count == 0 || shown[shown.Count - 1] != label.text) shown.Add(label.text);
+        }
+
+        Assert.Equal(new[] { "0 pts", "20 pts", "36 pts", "48 pts" }, shown.GetRange(0, 4));
+        Assert.Equal("100 pts", label.text);
+        Assert.Contains("WJSound2D.PlayEffect(Common:clock)", Log);
+    }
+
+    [Fact]
+    public void U10_JumpyNumber_StepsDownByAtLeastOne_SilentWhenMuted()
+    {
+        LoadUiScene("Page");
+        var go = new GameObject("Score");
+        UILabel label = go.AddComponent<UILabel>();
+        JumpyNumber number = go.AddComponent<JumpyNumber>();
+        StandIn.Frame();
+        WJSound2D.MuteSoundEffect = true;
+
+        number.SetCurValue(3);
+        number.ResultValue = 1;
+        StandIn.Frames(0.15f);
+        Assert.Equal("2", label.text);
+        StandIn.Frames(0.15f);
+        Assert.Equal("1", label.text);
+        Assert.DoesNotContain("Common:clock", Log);
+    }
+
+    [Fact]
     public void U13_ButtonEffect_ClickPlaysTheButtonAnimationAndSound()
     {
-        LoadUiScene("Page", root =>
-        {
-            var go = new GameObject("Play");
-            go.transform.SetParent(root.transform, false);
-            go.AddComponent<UISprite>();
-            go.AddComponent<BoxCollider>().size = new Vector3(200f, 80f, 0f);
-            go.AddComponent<UIButton>();
-            go.AddComponent<ButtonEffect>();
-        });
+        LoadUiScene("Page", root => Button(root, "Play").AddComponent<ButtonEffect>());
 
         Click("Play");
 
@@ -444,5 +388,58 @@ public class UiTests : IDisposable
         other.gameObject.AddComponent<IphoneXFit>();
         StandIn.Frame();
         Assert.Equal(Vector2.zero, other.relativeOffset);
+    }
+
+    class Panel : DirtyObject
+    {
+        public int refreshes;
+        protected override void OnDoRefresh() { refreshes++; }
+    }
+
+    [Fact]
+    public void U13_DirtyObject_RefreshesOncePerDirty()
+    {
+        LoadUiScene("Page");
+        Panel panel = new GameObject("Panel").AddComponent<Panel>();
+        StandIn.Frames(0.2f);
+        Assert.Equal(1, panel.refreshes);
+
+        panel.Dirty();
+        panel.Dirty();
+        StandIn.Frames(0.2f);
+        Assert.Equal(2, panel.refreshes);
+    }
+
+    [Fact]
+    public void U13_BillBoardFacesTheCamera_GyroControllerFollowsTheGyro()
+    {
+        LoadUiScene("Page");
+        var camGo = new GameObject("Main Camera") { tag = "MainCamera" };
+        camGo.AddComponent<Camera>();
+        camGo.transform.rotation = Quaternion.Euler(20f, 30f, 0f);
+        BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
+        GyroController gyro = new GameObject("Gyro").AddComponent<GyroController>();
+        StandIn.SetGyro(Quaternion.identity);
+        StandIn.Frame();
+        gyro.AttachGyro();
+
+        StandIn.SetGyro(Quaternion.Euler(0f, 0f, 30f));
+        StandIn.Frame();
+        gyro.ForceUpdate();
+
+        Assert.True(Vector3.Angle(board.transform.forward, camGo.transform.forward) < 0.01f);
+        Assert.True(Quaternion.Angle(gyro.transform.rotation, Quaternion.identity) > 29f);
+    }
+
+    [Fact]
+    public void U13_ShareMoreAndFacebookEventsAreSentToTheNativeSide()
+    {
+        NCUtils.ShareMore("Play with me", "http://example.com", "/tmp/shot.png");
+        FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
+        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
+
+        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
+        Assert.Contains("eventName:level_up - parameters:level,3", Log);
+        Assert.Contains("price:0.99 - currency:USD", Log);
     }
 }
