@@ -23,7 +23,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -38,7 +37,6 @@ namespace UnityEngine
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
         public float aspect { get => m_aspect ?? (pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f); set => m_aspect = value; }
-        public void ResetAspect() => m_aspect = null;
         public void Render() { }
 
         public static Camera main

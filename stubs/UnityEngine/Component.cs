@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.BroadcastMessage(methodName, parameter, options);
 
         // Components that are not Behaviours count as always enabled.
         internal virtual bool IsEnabled => true;
@@ -47,18 +46,12 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => StandIn.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => StandIn.s_invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => StandIn.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => StandIn.s_invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => StandIn.s_invokes.Exists(i => i.owner == this && i.method == methodName);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => StandIn.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => StandIn.StartRoutine(this, routine);
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             var routine = StandIn.CallMessage(this, methodName, value, value != null, out _) as IEnumerator;
-            return routine == null ? null : StandIn.StartRoutine(this, routine, methodName);
+            return routine == null ? null : StandIn.StartRoutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => StandIn.StopRoutines(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => StandIn.StopRoutines(c => c.owner == this && c.root == routine);
-        public void StopCoroutine(string methodName) => StandIn.StopRoutines(c => c.owner == this && c.method == methodName);
-        public void StopAllCoroutines() => StandIn.StopRoutines(c => c.owner == this);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines and yield instructions (null, WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame,
+// Stand-in for Unity's coroutines and yield instructions (null, WaitForSeconds, WaitForFixedUpdate,
 // nested IEnumerator, Coroutine, CustomYieldInstruction, AsyncOperation).
 using System;
 using System.Collections;
@@ -15,7 +15,6 @@ namespace UnityEngine
     }
 
     public sealed partial class WaitForFixedUpdate : YieldInstruction { }
-    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
@@ -29,7 +28,6 @@ namespace UnityEngine
     {
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         internal void Finish()
         {
@@ -42,8 +40,6 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal StandIn.Wait wait;
         internal object waitOn;
@@ -55,17 +51,17 @@ namespace UnityEngine
 
     public static partial class StandIn
     {
-        internal enum Wait { Frame, Fixed, EndOfFrame }
+        internal enum Wait { Frame, Fixed }
         static readonly List<Coroutine> s_routines = new List<Coroutine>();
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (owner.m_gameObject == null || !owner.m_gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, method = method };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             s_routines.Add(co);
             Step(co);
@@ -102,7 +98,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: co.until = Time.s_time + w.m_Seconds; return;
                     case WaitForFixedUpdate _: co.wait = Wait.Fixed; return;
-                    case WaitForEndOfFrame _: co.wait = Wait.EndOfFrame; return;
                     case Coroutine other: if (other.done) continue; co.waitOn = other; return;
                     case AsyncOperation op: if (op.isDone) continue; co.waitOn = op; return;
                     case CustomYieldInstruction y: co.waitOn = y; return;

@@ -89,12 +89,6 @@ namespace UnityEngine
             if (!StandIn.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            Walk(this, go => any |= StandIn.SendMessageTo(go, methodName, parameter));
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         // An active object by name, or by path "A/B" (B a child of an object named A; "/A/B": A a root).
         public static GameObject Find(string name)

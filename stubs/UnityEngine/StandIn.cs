@@ -65,7 +65,6 @@ namespace UnityEngine
             onAfterUpdate?.Invoke();
             SendToRunning("LateUpdate");
             onRender?.Invoke();
-            ResumeRoutines(Wait.EndOfFrame);
             RunDestroys();
             RunLoads();
             s_objects.RemoveAll(g => g.m_destroyed);
