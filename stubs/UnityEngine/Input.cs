@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase, KeyCode and Gyroscope: what the host set for this frame.
-// As on a phone, the first touch also moves the mouse and presses mouse button 0.
+// As on a phone, the first touch also moves the mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
     public partial class Input
     {
         internal static Touch[] s_nextTouches = new Touch[0], s_touches = new Touch[0];
-        internal static Vector3? s_nextMouse;
         internal static readonly HashSet<KeyCode> s_nextKeysUp = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
         static Vector3 s_mouse;
 
@@ -35,9 +33,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => s_touches[index];
         public static Vector3 mousePosition => s_mouse;
         public static bool GetKeyUp(KeyCode key) => s_keysUp.Contains(key);
-        public static bool GetMouseButtonDown(int button) => button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
-        public static bool GetMouseButtonUp(int button) => button == 0 && s_touches.Length > 0 && s_touches[0].phase >= TouchPhase.Ended;
-        public static bool GetMouseButton(int button) => button == 0 && s_touches.Length > 0 && s_touches[0].phase < TouchPhase.Ended;
         public static Gyroscope gyro { get; } = new Gyroscope();
 
         internal static void BeginFrame()
@@ -45,8 +40,6 @@ namespace UnityEngine
             s_touches = s_nextTouches;
             s_nextTouches = new Touch[0];
             if (s_touches.Length > 0) s_mouse = s_touches[0].position;
-            if (s_nextMouse.HasValue) s_mouse = s_nextMouse.Value;
-            s_nextMouse = null;
             s_keysUp.Clear();
             s_keysUp.UnionWith(s_nextKeysUp);
             s_nextKeysUp.Clear();
@@ -55,7 +48,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             s_nextTouches = s_touches = new Touch[0];
-            s_nextMouse = null;
             s_mouse = Vector3.zero;
             s_nextKeysUp.Clear();
             s_keysUp.Clear();

@@ -93,8 +93,7 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] touches) => Input.s_nextTouches = touches;
         public static Touch MakeTouch(int id, Vector2 pos, TouchPhase phase, Vector2 delta = default) =>
-            new Touch { fingerId = id, position = pos, phase = phase, deltaPosition = delta, tapCount = 1, deltaTime = Time.deltaTime };
-        public static void SetMouse(Vector3 pos) => Input.s_nextMouse = pos;
+            new Touch { fingerId = id, position = pos, phase = phase, deltaPosition = delta, deltaTime = Time.deltaTime };
         public static void SetKeyUp(KeyCode key) => Input.s_nextKeysUp.Add(key);
         public static void SetGyro(Quaternion attitude) => Input.gyro.attitude = attitude;
         public static void SetScreen(int w, int h)

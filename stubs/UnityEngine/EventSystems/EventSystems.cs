@@ -16,16 +16,13 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position;
-        public Vector2 pressPosition;
         public GameObject pointerPress;
     }
 
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 moveVector;
     }
 
     public interface IEventSystemHandler { }
@@ -64,7 +61,7 @@ namespace UnityEngine.EventSystems
             {
                 if (t.phase == TouchPhase.Began)
                 {
-                    PointerEventData data = new PointerEventData(this) { pointerId = t.fingerId, position = t.position, pressPosition = t.position };
+                    PointerEventData data = new PointerEventData(this) { position = t.position };
                     GameObject hit = Raycast(t.position);
                     GameObject down = Handler<IPointerDownHandler>(hit);
                     foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(down)) h.OnPointerDown(data);
