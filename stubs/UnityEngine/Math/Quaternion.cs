@@ -24,57 +24,11 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(half));
         }
 
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalized(this);
-            if (q.w < 0f)
-                q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            angle = 2f * Mathf.Acos(Mathf.Min(q.w, 1f)) * Mathf.Rad2Deg;
-            axis = new Vector3(q.x, q.y, q.z).normalized;
-            if (axis == Vector3.zero)
-                axis = Vector3.right;
-        }
-
         /// <summary>Rotates z degrees about z, then x about x, then y about y.</summary>
         public static Quaternion Euler(float x, float y, float z) =>
             AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
-        /// <summary>The Euler angles (each 0..360) that Euler turns back into this rotation.</summary>
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Quaternion q = Normalized(this);
-                // Rotation matrix elements of R = Ry * Rx * Rz.
-                float m12 = 2f * (q.y * q.z - q.w * q.x);
-                float ex, ey, ez;
-                if (Mathf.Abs(m12) < 0.9999995f)
-                {
-                    ex = Mathf.Asin(-m12);
-                    ey = Mathf.Atan2(2f * (q.x * q.z + q.w * q.y), 1f - 2f * (q.x * q.x + q.y * q.y));
-                    ez = Mathf.Atan2(2f * (q.x * q.y + q.w * q.z), 1f - 2f * (q.x * q.x + q.z * q.z));
-                }
-                else
-                {
-                    // Gimbal lock: x is +-90, all the yaw goes to y.
-                    ex = m12 < 0f ? Mathf.PI * 0.5f : -Mathf.PI * 0.5f;
-                    ey = Mathf.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
-                    ez = 0f;
-                }
-                return new Vector3(Angle360(ex * Mathf.Rad2Deg), Angle360(ey * Mathf.Rad2Deg), Angle360(ez * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Angle360(float a)
-        {
-            a %= 360f;
-            if (a < 0f)
-                a += 360f;
-            return a >= 359.9999f ? 0f : a + 0f;
-        }
 
         static Quaternion Normalized(Quaternion q)
         {
