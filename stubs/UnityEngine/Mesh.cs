@@ -145,7 +145,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) => mProperties[name] = value;
         public void SetTexture(string name, Texture value) => mProperties[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
-        public float GetFloat(string name) => Get(name, 0f);
         public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public Texture GetTexture(string name) => Get<Texture>(name, null);
 

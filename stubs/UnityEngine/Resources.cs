@@ -7,10 +7,8 @@ namespace UnityEngine
     public sealed partial class Resources
     {
         public static Object Load(string path) => StandIn.LoadAsset(path, typeof(Object));
-        public static Object Load(string path, Type systemTypeInstance) => StandIn.LoadAsset(path, systemTypeInstance);
         public static T Load<T>(string path) where T : Object => (T)StandIn.LoadAsset(path, typeof(T));
         public static Object[] LoadAll(string path) => StandIn.LoadAllAssets(path, typeof(Object));
-        public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(StandIn.LoadAllAssets(path, typeof(T)), o => (T)o);
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();

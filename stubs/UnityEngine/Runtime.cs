@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time => (float)s_time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         // Frames add their step; the wall clock adds what passes inside a frame (code may busy-wait on it).
         public static float realtimeSinceStartup => (float)(s_realBase + s_clock.Elapsed.TotalSeconds);
@@ -22,7 +21,7 @@ namespace UnityEngine
         {
             s_realBase = Math.Max(s_realBase + dt, realtimeSinceStartup);
             s_clock.Restart();
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             s_time += deltaTime;
             frameCount++;
         }
@@ -33,7 +32,6 @@ namespace UnityEngine
             s_clock.Restart();
             deltaTime = 0;
             frameCount = 0;
-            timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
     }
@@ -47,11 +45,8 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
     public sealed partial class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string persistentDataPath { get; internal set; } = System.IO.Path.GetFullPath("data");
         public static string streamingAssetsPath => System.IO.Path.Combine(persistentDataPath, "StreamingAssets");
         public static bool isPlaying => true;

@@ -10,7 +10,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> mListeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { mListeners.Add(call); }
-        public void RemoveListener(UnityAction call) { mListeners.Remove(call); }
 
         public void Invoke()
         {
