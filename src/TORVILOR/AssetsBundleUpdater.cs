@@ -87,7 +87,7 @@ namespace TORVILOR
 				}
 				result = www.bytes;
 			} else {
-				result = File.Exists (path) ? File.ReadAllBytes(path) : null;
+				result = File.ReadAllBytes(path);
 			}
 			return result;
 		}
@@ -192,7 +192,7 @@ namespace TORVILOR
 
 		public void ForceReplaceBundleFromStreamingAssets ()
 		{
-			if (Directory.Exists (AssetsBundlePathSetting.AssetsBundleRootPath)) Directory.Delete (AssetsBundlePathSetting.AssetsBundleRootPath, true);
+			Directory.Delete (AssetsBundlePathSetting.AssetsBundleRootPath, true);
 			AssetsBundlePathSetting.EnsureAllPath ();
 			//使用强制更新方式更新Streamingassets资源
 			byte[] byteContent = ReadAllBytesFromStreamingAssets ("AssetsBundle/Manifest.json");

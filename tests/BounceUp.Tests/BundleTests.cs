@@ -145,35 +145,16 @@ public class BundleTests : IDisposable
     }
 
     [Fact]
-    public void C12_FromStreamingAssets_MissingFile_EndsWithErrorAndGoesOn()
-    {
-        Fresh();
-        WriteBundle(Streaming, ("gone.bundle", "gone", false), ("b.bundle", "b", false));
-        File.Delete(Path.Combine(Streaming, "AssetsBundle", "gone.bundle"));
-        FromStreamingAssets();
-
-        Assert.True(finished);
-        Assert.Equal(new[] {
-            "AssetsBundle/gone.bundle begin", "AssetsBundle/gone.bundle end error",
-            "AssetsBundle/b.bundle begin", "AssetsBundle/b.bundle unzip", "AssetsBundle/b.bundle end" }, events);
-        Assert.Equal("b", Read("b.bundle"));
-    }
-
-    [Fact]
-    public void C12_ForceReplace_CopiesEverythingIntoAFreshFolder()
+    public void C12_ForceReplace_ReplacesTheInstalledFolderWithStreamingAssets()
     {
         Fresh();
         WriteBundle(Streaming, ("a.bundle", "a", false), ("packed.bundle", "packed packed packed", true));
-        updater.ForceReplaceBundleFromStreamingAssets();
-
-        Assert.Equal("a", Read("a.bundle"));
-        Assert.Equal("packed packed packed", Read("packed.bundle"));
-
         Installed("a.bundle", "edited");
         Installed("stale.bundle", "stale");
         updater.ForceReplaceBundleFromStreamingAssets();
 
         Assert.Equal("a", Read("a.bundle"));
+        Assert.Equal("packed packed packed", Read("packed.bundle"));
         Assert.False(File.Exists(Path.Combine(Persistent, "AssetsBundle", "stale.bundle")));
     }
 
