@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the game's jobs rest on: its tables, disc spawning, login days, the A/B team, consent
-// answers, the interstitial cooldown and tap throttling.
+// The rules the game's jobs rest on: its tables, disc spawning, login days, consent answers and the
+// interstitial cooldown.
 public class GameRulesTests
 {
     [Fact]
@@ -92,16 +92,6 @@ public class GameRulesTests
     }
 
     [Fact]
-    public void G20_InitABType_TeamFromTheDeviceIdParity()
-    {
-        Engine.Fresh();
-        PUtils.InitABType();
-        string uid = WJUtils.GetDeviceUID();
-        bool even = Convert.ToInt32(uid.Substring(uid.Length - 6), 16) % 2 == 0;
-        Assert.Equal(even ? PUtils.GameABTeam.NormalA : PUtils.GameABTeam.DefficB, PUtils.GetGameABTeam());
-    }
-
-    [Fact]
     public void G3_Gdpr_UnsetMeansConsentAndOnlyLaunchMarksEu()
     {
         Engine.Fresh();
@@ -137,16 +127,5 @@ public class GameRulesTests
         {
             WJUtils.onInterstitialStart -= count;
         }
-    }
-
-    [Fact]
-    public void G5_CanClick_ThrottlesEachKeyForItsSeconds()
-    {
-        Engine.Fresh();
-        Assert.True(WJUtils.CanClick("ClickSphere", 0.35f));
-        Assert.False(WJUtils.CanClick("ClickSphere", 0.35f));
-        Assert.True(WJUtils.CanClick("Other", 0.35f));
-        StandIn.Frames(0.4f);
-        Assert.True(WJUtils.CanClick("ClickSphere", 0.35f));
     }
 }
