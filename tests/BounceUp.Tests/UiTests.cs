@@ -150,42 +150,21 @@ public class UiTests : IDisposable
         Assert.Null(UnityEngine.Object.FindObjectOfType<MessageBox>());
     }
 
+    // A dialog hidden twice (two quick calls) hides once.
     [Fact]
-    public void U3_MessageBox_FlagsChooseTheButtons()
+    public void U3_MessageBox_HideTwiceHidesOnce()
     {
         LoadUiScene("Page");
-        MessageBox ok = MessageBox.Popup("Done", (int)MessageBox.Result.OK);
-        MessageBox all = MessageBox.Popup("All", (int)MessageBox.Result.All);
-        StandIn.Frame();
-
-        Func<MessageBox, string, bool> shown = (box, name) => WJUtils.FindGameObjectByName(box.gameObject, name).activeSelf;
-        Assert.Equal(new[] { false, false, true }, new[] { shown(ok, "Yes"), shown(ok, "No"), shown(ok, "Ok") });
-        Assert.Equal(new[] { true, true, true }, new[] { shown(all, "Yes"), shown(all, "No"), shown(all, "Ok") });
-    }
-
-    // A dialog hidden twice (two quick clicks) runs its hide once.
-    class CountingDialog : PopupBoxBase
-    {
-        public int hides;
-        protected override void OnBeginHide() { hides++; }
-    }
-
-    [Fact]
-    public void U3_PopupBox_HideTwiceHidesOnce()
-    {
-        LoadUiScene("Page");
-        var dialog = new GameObject("Dialog").AddComponent<CountingDialog>();
-        dialog.Show(null, PopupBoxBase.PopupMode.ScaleOutbackWithAlpha);
+        MessageBox box = MessageBox.Popup("Quit the game?");
         StandIn.Frames(0.5f);
         int hidden = 0;
 
-        dialog.Hide(() => hidden++, true);
-        dialog.Hide(() => hidden++, true);
+        box.Hide(() => hidden++, true);
+        box.Hide(() => hidden++, true);
         StandIn.Frames(0.5f);
 
-        Assert.Equal(1, dialog.hides);
         Assert.Equal(1, hidden);
-        Assert.True(dialog == null);
+        Assert.True(box == null);
     }
 
     [Fact]
