@@ -29,7 +29,7 @@ public static class Player
         for (int i = 0; i < DragFrames; i++)
         {
             at += step;
-            StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Moved, step));
+            StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Moved));
             StandIn.Frame();
         }
         StandIn.SetTouches(StandIn.MakeTouch(0, at, TouchPhase.Ended));

@@ -7,9 +7,6 @@ using UnityEngine;
 
 public static class Program
 {
-    // --eu: the player counts as living in the EU.
-    public static bool InEu;
-
     public static int Main(string[] args)
     {
         string data = Path.Combine(Directory.GetCurrentDirectory(), "data");
@@ -17,7 +14,7 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
-            else if (args[i] == "--eu") InEu = WJUtils.IsEUPlayerForStandIn = true;
+            else if (args[i] == "--eu") WJUtils.IsEUPlayerForStandIn = true; // the player counts as living in the EU
             else if (args[i] == "--screen" && i + 1 < args.Length && args[i + 1].Split('x') is [var w, var h]
                      && int.TryParse(w, out width) && int.TryParse(h, out height)) i++;
             else

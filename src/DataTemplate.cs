@@ -19,9 +19,8 @@ public static class TemplateKey
 
 /// <summary>
 /// 数据模板基类: the lookups that every data table shares, in the manner of GameCardTemplate. The
-/// rows are added by the table's own Fill on the first call to Dic, Lis or Tem and kept for the
-/// life of the process. Lis matches whole ":"-joined key parts, Tem one exact key and gives null
-/// on a miss.
+/// rows are added by the table's own Fill on the first call to Dic or Tem and kept for the life of
+/// the process. Tem matches one exact key and gives null on a miss.
 /// </summary>
 public abstract class DataTemplate<T> where T : DataTemplate<T>, new()
 {
@@ -29,28 +28,6 @@ public abstract class DataTemplate<T> where T : DataTemplate<T>, new()
     /// 模板ID
     /// </summary>
     public string key;
-
-    /// <summary>
-    /// 同类型模板匹配
-    /// </summary>
-    public static List<T> Lis(params object[] keys)
-    {
-        Dic();
-        string findKey = "";
-        foreach (object obj in keys)
-        {
-            findKey = findKey + obj.ToString() + ":";
-        }
-        List<T> list = new List<T>();
-        foreach (KeyValuePair<string, T> keyValuePair in msData)
-        {
-            if ((keyValuePair.Key + ":").StartsWith(findKey))
-            {
-                list.Add(keyValuePair.Value);
-            }
-        }
-        return list;
-    }
 
     /// <summary>
     /// 以字典格式返回数据模板

@@ -40,9 +40,6 @@ public class EventDelegate
     [SerializeField] string mMethodName;
     readonly Callback mCallback;
 
-    public MonoBehaviour target { get { return mTarget; } set { mTarget = value; } }
-    public string methodName { get { return mMethodName; } set { mMethodName = value; } }
-
     public EventDelegate() { }
 
     public EventDelegate(Callback call) { mCallback = call; }

@@ -1,7 +1,5 @@
 // Stand-in for PathologicalGames' PoolManager: the Pools dictionary of SpawnPools; a SpawnPool keeps one PrefabPool per
-// prefab, spawns (reusing despawned instances), despawns (at once or after a delay) and, when destroyed, leaves Pools
-// and destroys its instances.
-using System.Collections;
+// prefab, spawns (reusing despawned instances), despawns and, when destroyed, leaves Pools and destroys its instances.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -37,8 +35,6 @@ namespace PathologicalGames
             pool = null;
             return false;
         }
-
-        public SpawnPool this[string poolName] => pools[poolName];
 
         /// <summary>Destroys every pool's GameObject (with its instances) and empties the dictionary.</summary>
         public void DestroyAll()
@@ -131,17 +127,6 @@ namespace PathologicalGames
             pp.despawned.Add(instance);
             instance.gameObject.SetActive(false);
             instance.parent = group;
-        }
-
-        public void Despawn(Transform instance, float seconds)
-        {
-            StartCoroutine(DespawnLater(instance, seconds));
-        }
-
-        IEnumerator DespawnLater(Transform instance, float seconds)
-        {
-            yield return new WaitForSeconds(seconds);
-            if (instance != null) Despawn(instance);
         }
 
         public void DespawnAll()

@@ -43,7 +43,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in all) if (c.CompareTag("MainCamera")) return c;
+                foreach (Camera c in all) if (c.tag == "MainCamera") return c;
                 return null;
             }
         }

@@ -26,7 +26,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
 
@@ -56,25 +55,22 @@ namespace UnityEngine
             foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() => Collect<T>(false, false, false);
-        public T GetComponentInChildren<T>(bool includeInactive = false) { T[] all = Collect<T>(true, false, includeInactive); return all.Length > 0 ? all[0] : default; }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(true, false, includeInactive);
-        public T GetComponentInParent<T>() { T[] all = Collect<T>(false, true, false); return all.Length > 0 ? all[0] : default; }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Collect<T>(false, true, includeInactive);
+        public T[] GetComponents<T>() => Collect<T>(false, false);
+        public T GetComponentInChildren<T>(bool includeInactive = false) { T[] all = Collect<T>(true, includeInactive); return all.Length > 0 ? all[0] : default; }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(true, includeInactive);
 
-        // This object's components, then (children) each descendant depth first or (parents) each ancestor; searching
-        // children or parents skips inactive objects unless asked.
-        T[] Collect<T>(bool children, bool parents, bool includeInactive)
+        // This object's components, then (children) each descendant depth first; searching children skips inactive
+        // objects unless asked.
+        T[] Collect<T>(bool children, bool includeInactive)
         {
             var list = new List<T>();
             void Add(GameObject go)
             {
-                if ((children || parents) && !includeInactive && !go.activeInHierarchy) return;
+                if (children && !includeInactive && !go.activeInHierarchy) return;
                 foreach (Component c in go.m_components) if (c is T t) list.Add(t);
             }
             if (children) Walk(this, Add);
             else Add(this);
-            if (parents) for (Transform p = m_transform.m_parent; p != null; p = p.m_parent) Add(p.gameObject);
             return list.ToArray();
         }
         internal static void Walk(GameObject go, Action<GameObject> visit)

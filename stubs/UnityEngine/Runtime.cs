@@ -50,7 +50,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = System.IO.Path.GetFullPath("data");
         public static string streamingAssetsPath => System.IO.Path.Combine(persistentDataPath, "StreamingAssets");
         public static bool isPlaying => true;
-        public static void Quit() => Debug.Log("Application.Quit");
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
 

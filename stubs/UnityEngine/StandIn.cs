@@ -92,8 +92,7 @@ namespace UnityEngine
         }
 
         public static void SetTouches(params Touch[] touches) => Input.s_nextTouches = touches;
-        public static Touch MakeTouch(int id, Vector2 pos, TouchPhase phase, Vector2 delta = default) =>
-            new Touch { fingerId = id, position = pos, phase = phase, deltaPosition = delta, deltaTime = Time.deltaTime };
+        public static Touch MakeTouch(int id, Vector2 pos, TouchPhase phase) => new Touch { fingerId = id, position = pos, phase = phase };
         public static void SetKeyUp(KeyCode key) => Input.s_nextKeysUp.Add(key);
         public static void SetGyro(Quaternion attitude) => Input.gyro.attitude = attitude;
         public static void SetScreen(int w, int h)

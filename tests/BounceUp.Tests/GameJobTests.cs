@@ -267,6 +267,7 @@ public class GameJobTests
     public void G17_ANewDayCountsALoginAndRetentionDays()
     {
         Launch(1);
+        Assert.Equal(string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), PlayerPrefs.GetString("firstLoginDate"));
         RelaunchNextDay("loginDate", "firstLoginDate");
         Assert.Equal(2, PlayerPrefs.GetInt("loginDays"));
         Assert.Equal(1, PlayerPrefs.GetInt("Day 1 Retained"));
@@ -274,6 +275,7 @@ public class GameJobTests
         Player.Run("focus off");
         Player.Run("focus on");
         Assert.Equal(2, PlayerPrefs.GetInt("loginDays"));
+        Assert.Single(MTHelper.Sent, e => e.EndsWith("Day 1 Retained"));
     }
 
     [Fact]

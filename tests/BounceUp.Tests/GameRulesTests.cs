@@ -3,8 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the game's jobs rest on: its tables, disc spawning, login days, consent answers and the
-// interstitial cooldown.
+// The rules the game's jobs rest on: its tables, disc spawning, consent answers and the interstitial cooldown.
 public class GameRulesTests
 {
     [Fact]
@@ -67,28 +66,6 @@ public class GameRulesTests
         }
         // band 3 of height 10 starts at 20; the disc in place 2 sits 2 x 2.5 above it
         Assert.Equal(25f, manager.GetCubePositionY(3, 10f, 2, 2.5f));
-    }
-
-    [Fact]
-    public void G17_SetLogin_CountsADayOnceAndRetentionOnce()
-    {
-        Engine.Fresh();
-        MTHelper.Sent.Clear();
-        PUtils.SetLogin();
-        PUtils.SetLogin();
-        Assert.Equal(1, PUtils.GetLoginDays());
-        string today = string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-        Assert.Equal(today, PlayerPrefs.GetString("firstLoginDate"));
-
-        DateTime yesterday = DateTime.Now.AddDays(-1);
-        string before = string.Format("{0}-{1}-{2}", yesterday.Year, yesterday.Month, yesterday.Day);
-        PlayerPrefs.SetString("loginDate", "2000-1-1");
-        PlayerPrefs.SetString("firstLoginDate", before);
-        PUtils.SetLogin();
-        PUtils.SetLogin();
-        Assert.Equal(2, PUtils.GetLoginDays());
-        Assert.Equal(1, PlayerPrefs.GetInt("Day 1 Retained"));
-        Assert.Single(MTHelper.Sent, e => e.EndsWith("Day 1 Retained"));
     }
 
     [Fact]
