@@ -1,5 +1,6 @@
 // Stands in for Unity's Rigidbody (forces, impulses, drag and gravity integrated each fixed step), Joint/SpringJoint
-// and PhysicMaterial (settings held, no solver).
+// (a spring without slack holding two bodies at the separation they had when connected) and PhysicMaterial (settings
+// held, no solver).
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1 }
@@ -64,6 +65,8 @@ namespace UnityEngine
 
         internal static void StepAll()
         {
+            foreach (SpringJoint joint in StandIn.AllLive<SpringJoint>())
+                if (joint.gameObject.activeInHierarchy) joint.Pull();
             foreach (Rigidbody rb in new System.Collections.Generic.List<Rigidbody>(StandIn.AllLive<Rigidbody>()))
                 if (rb != null && rb.gameObject.activeInHierarchy) rb.Step(Time.fixedDeltaTime);
         }
@@ -71,7 +74,19 @@ namespace UnityEngine
 
     public partial class Joint : Component
     {
-        public Rigidbody connectedBody;
+        [SerializeField] Rigidbody m_ConnectedBody;
+        internal float m_RestLength;
+
+        // Connecting keeps the separation the two bodies have now.
+        public Rigidbody connectedBody
+        {
+            get => m_ConnectedBody;
+            set
+            {
+                m_ConnectedBody = value;
+                if (value != null) m_RestLength = (value.transform.position - transform.position).magnitude;
+            }
+        }
     }
 
     public partial class SpringJoint : Joint
@@ -80,6 +95,21 @@ namespace UnityEngine
         public float damper = 0.2f;
         public float minDistance;
         public float maxDistance;
+
+        // Pulls this body and the connected one toward the rest separation: spring x stretch along the line between
+        // them, slowed by damper x their relative speed along it.
+        internal void Pull()
+        {
+            Rigidbody body = GetComponent<Rigidbody>();
+            if (body == null || connectedBody == null) return;
+            Vector3 line = connectedBody.transform.position - transform.position;
+            float length = line.magnitude;
+            if (length == 0f) return;
+            Vector3 along = line / length;
+            Vector3 force = along * (spring * (length - m_RestLength) + damper * Vector3.Dot(connectedBody.velocity - body.velocity, along));
+            body.AddForce(force);
+            connectedBody.AddForce(-force);
+        }
     }
 
     public partial class PhysicMaterial : Object

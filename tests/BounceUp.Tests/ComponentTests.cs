@@ -412,10 +412,17 @@ public class ComponentTests
 
         foreach (Rigidbody rb in root.GetComponentsInChildren<Rigidbody>()) rb.useGravity = false;
         Vector3 corner = jelly.GetComponent<MeshFilter>().mesh.vertices[2];
+        var places = new Vector3[9];
+        for (int i = 1; i < 9; i++) places[i] = root.GetChild(i).position - main.transform.position;
         root.GetChild(2).position += new Vector3(1, 0, 0);
         StandIn.Frame();
         Vector3 moved = jelly.GetComponent<MeshFilter>().mesh.vertices[2];
         Assert.True(moved.x - corner.x > 0.2f && Mathf.Abs(moved.y - corner.y) < 0.01f, corner + " -> " + moved);
+
+        // The springs pull the moved point back toward its place and the body keeps its shape.
+        StandIn.Frames(0.2f);
+        for (int i = 1; i < 9; i++)
+            Assert.True((root.GetChild(i).position - main.transform.position - places[i]).magnitude < 0.5f, "point " + i + " at " + root.GetChild(i).position);
 
         float y = jelly.transform.position.y;
         body.Jump(50);
