@@ -35,6 +35,7 @@ public static partial class WJUtils
     private const string GDPR_ASKED_KEY = "WJUtils.GDPRDialogShown";
     private static readonly HashSet<string> sUnlocked = new HashSet<string>();
     private static bool sGdprCheckPending = false;
+    private static string sMoreGameId = null;
 
     public static void Start(string appId, string appKey)
     {
@@ -65,6 +66,7 @@ public static partial class WJUtils
     public static void UpdateMoreGameData(string id)
     {
         Debug.Log("WJUtils.UpdateMoreGameData " + id);
+        sMoreGameId = id;
     }
 
     public static string GetDeviceUID()

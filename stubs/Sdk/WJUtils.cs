@@ -1,6 +1,7 @@
 // Stand-in for the studio's native bridge WJUtils (Unity side of its iOS/Android plugin): the object helpers do the
 // real work (instantiate a prefab, find by name, parent, throttle clicks); native features (share, mail, URL, rating,
-// screenshots, more games, Game Center, native actions, banner) only log what they were asked.
+// screenshots, more games, Game Center, native actions, banner) only log what they were asked; more games are enabled
+// once their data has been given.
 // Other parts of WJUtils live in other files of this folder (partial class).
 using System.Collections.Generic;
 using UnityEngine;
@@ -120,7 +121,7 @@ public static partial class WJUtils
     }
 
     public static void SaveLastScreenshotToSystemAlbum(string album) { Native("SaveLastScreenshotToSystemAlbum(" + album + ")"); }
-    public static bool IsMoreGameEnabled() { return false; }
+    public static bool IsMoreGameEnabled() { return sMoreGameId != null; }
     public static void ShowMoreGameDialog(string appId, string url) { Native("ShowMoreGameDialog(" + appId + ", " + url + ")"); }
     public static void GameCenterShowLeaderBoard() { Native("GameCenterShowLeaderBoard()"); }
     #endregion

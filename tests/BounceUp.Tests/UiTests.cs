@@ -237,13 +237,16 @@ public class UiTests : IDisposable
     }
 
     [Fact]
-    public void U5_PopupMenu_MoreGamesRemoved_MaskTouchCloses_MusicButtonMutes()
+    public void U5_PopupMenu_MoreGamesButtonAsksForTheDialog_MaskTouchCloses_MusicButtonMutes()
     {
+        WJUtils.UpdateMoreGameData("YOUR_MORE_GAME_ID"); // as ApplicationScene.Initialize does at launch
         LBPopupMenu menu = LoadPopupMenuScene();
         Click("but_menu_open");
         StandIn.Frames(0.5f);
-        Assert.Null(GameObject.Find("but_mgame"));
         Assert.NotNull(GameObject.Find("but_store"));
+        Click("but_mgame");
+        Assert.Contains("WJUtils.ShowMoreGameDialog(YOUR_MORE_GAME_APP_ID, market://search?q=lorvaria&c=apps)", Log);
+        Assert.True(menu.IsOpened);
 
         Click("but_music");
         Assert.True(WJSound2D.Mute);
