@@ -363,9 +363,9 @@ public class LBScratch : MonoBehaviour
             Vector2 screenPoint = UICamera.currentTouch.pos - delta;
             Vector2 d = delta.normalized;
             int deltaMag = (int)delta.magnitude;
-            for (float i = 0f; i <= deltaMag; i += 1)
+            for (float i = 0f; i <= deltaMag; i += 8)
             {
-                screenPoint = screenPoint + d;
+                screenPoint = screenPoint + d * 8;
                 if (WJUtils.IsScreenPointHitGameObject(screenPoint, this.HitTarget, true))
                 {
                     if (this.OnTriggerHit != null)
