@@ -21,8 +21,9 @@ public class GdprTipsScript : MonoBehaviour
     public static bool ButtonShow = false;
 
     /// <summary>
-    /// Whether Create shows the bar at once. The consent pages of the first launch clear it, so
-    /// the bar then waits for the next round start.
+    /// Whether Create shows the bar at once. The consent pages clear it; Create then makes the bar
+    /// hidden and a round start shows it. After the first launch's tutorial GdprShowTips skips
+    /// Create once, so in that session no bar exists until the next load of P001.
     /// </summary>
     public static bool FirstInit = true;
 
