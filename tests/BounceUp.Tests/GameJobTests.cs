@@ -78,10 +78,12 @@ public class GameJobTests
     // The saved dates put a day back, as if the last run was yesterday; then the app starts again.
     static void RelaunchNextDay(params string[] dateKeys)
     {
-        DateTime day = DateTime.Now.AddDays(-1);
-        foreach (string key in dateKeys) PlayerPrefs.SetString(key, string.Format("{0}-{1}-{2}", day.Year, day.Month, day.Day));
+        foreach (string key in dateKeys) PlayerPrefs.SetString(key, SavedDate(DateTime.Now.AddDays(-1)));
         Relaunch();
     }
+
+    // A day as PUtils saves it, "year-month-day" without leading zeros.
+    static string SavedDate(DateTime day) => string.Format("{0}-{1}-{2}", day.Year, day.Month, day.Day);
 
     [Fact]
     public void G1_LaunchCountsTheLoginAndOpensTheTutorialOrThePlayScene()
@@ -89,7 +91,7 @@ public class GameJobTests
         Launch(0);
         Assert.Equal("GuideScene", SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerPrefs.GetInt("loginDays"));
-        Assert.Equal(string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), PlayerPrefs.GetString("loginDate"));
+        Assert.Equal(SavedDate(DateTime.Now), PlayerPrefs.GetString("loginDate"));
         PlayerPrefs.SetInt("gameLevel", 3);
         Relaunch();
         Assert.StartsWith("scene: P001\nstate: startState", Screen());
@@ -267,7 +269,7 @@ public class GameJobTests
     public void G17_ANewDayCountsALoginAndRetentionDays()
     {
         Launch(1);
-        Assert.Equal(string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day), PlayerPrefs.GetString("firstLoginDate"));
+        Assert.Equal(SavedDate(DateTime.Now), PlayerPrefs.GetString("firstLoginDate"));
         RelaunchNextDay("loginDate", "firstLoginDate");
         Assert.Equal(2, PlayerPrefs.GetInt("loginDays"));
         Assert.Equal(1, PlayerPrefs.GetInt("Day 1 Retained"));
