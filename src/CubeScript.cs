@@ -44,7 +44,7 @@ public class CubeScript : MonoBehaviour {
         mTime += Time.deltaTime;
         if (Speed != 0 && GameManagers.instance && !GameManagers.instance.PauseMove)
         {
-            mTransform.position = new Vector3(mTransform.position.x + Speed * Time.fixedDeltaTime, mTransform.position.y, mTransform.position.z);
+            mTransform.position = new Vector3(mTransform.position.x + Speed * Time.deltaTime, mTransform.position.y, mTransform.position.z);
         }
         if (mTime >= 1f && mColliderEnable)
         {

@@ -134,7 +134,7 @@ public class SphereMove : MonoBehaviour
         mGameComplate = false;
         velocity = new Vector3(0, 0, 0);
         mCollising = false;
-        mTransform.rotation = new Quaternion(0, 0, 0, 0);
+        mTransform.rotation = Quaternion.identity;
     }
 
     public void ClearTrailRender ()

@@ -145,7 +145,7 @@ public abstract class StateBase : MonoBehaviour
     }
     public void ChangeTrailType(int index){
 
-        for (int i = 0; i < mSphere.transform.childCount; i++){
+        for (int i = mSphere.transform.childCount - 1; i >= 0; i--){
             // Dettached from sphere
             Transform tra = mSphere.transform.GetChild(i);
             tra.parent = mSphere.transform.parent;
@@ -289,7 +289,7 @@ public abstract class StateBase : MonoBehaviour
         }
 
         DOTween.Kill(eff.transform, false);
-        eff.transform.DOLocalMoveY(worldpos.y + 80.0f, 1.0f).SetEase(Ease.Linear);
+        eff.transform.DOLocalMoveY(eff.transform.localPosition.y + 80.0f, 1.0f).SetEase(Ease.Linear);
 
         DOTween.To(() => eff.alpha, (value) => eff.alpha = value, 0.3f, 1.0f).SetEase(Ease.Linear).OnComplete(() => {
             GameObject.Destroy(createLabel);

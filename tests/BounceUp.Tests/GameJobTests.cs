@@ -126,6 +126,10 @@ public class GameJobTests
         Assert.Contains("state: normalState", screen);
         Assert.Contains("ScoreEffect(Clone): Perfect!", screen);
         Assert.Contains("AddScore(Clone): +" + 2 * GameManagers.instance.GetSphereBaseScore(), screen);
+        Transform added = GameObject.Find("AddScore(Clone)").transform;
+        float y = added.localPosition.y;
+        StandIn.Frames(0.25f);
+        Assert.Equal(y + 20f, added.localPosition.y, 0);
         Assert.DoesNotContain("taptodrop", screen);
         Assert.False(GameObject.Find("StartBlock").transform.Find("Cube_First").gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("Cube001_Fractured(Clone)"));
@@ -146,7 +150,7 @@ public class GameJobTests
         CubeScript moving = discs.Last(c => c.Speed > 0);
         float before = moving.transform.position.x;
         StandIn.Frames(0.5f);
-        Assert.True(moving.transform.position.x > before);
+        Assert.Equal(before + moving.Speed * 0.5f, moving.transform.position.x, 2);
     }
 
     [Fact]
