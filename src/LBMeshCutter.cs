@@ -459,7 +459,8 @@ public class LBMeshCutter
 
     /// <summary>
     /// The ray distance to the plane divided by the edge length gives the lerp ratio. Example:
-    /// length 4, hit at 1 gives ratio 0.25. On a miss, the position and UV stay zero.
+    /// length 4, hit at 1 gives ratio 0.25. A start vertex lying on the plane reports a miss with
+    /// enter 0, which is the cut point at ratio 0. On any other miss, the position and UV stay zero.
     /// </summary>
     protected VertexInfo CalcCutPoint(int vIndex1, int vIndex2)
     {
@@ -468,7 +469,7 @@ public class LBMeshCutter
         Vector3 normal = mVerties[vIndex2] - mVerties[vIndex1];
         float dis = normal.magnitude;
         float enter;
-        if (mLocalPlane.Raycast(new Ray(mVerties[vIndex1], normal.normalized), out enter))
+        if (mLocalPlane.Raycast(new Ray(mVerties[vIndex1], normal.normalized), out enter) || enter == 0)
         {
             float ratio = enter / dis;
             ret.Pos = Vector3.Lerp(mVerties[vIndex1], mVerties[vIndex2], ratio);

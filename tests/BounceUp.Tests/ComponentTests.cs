@@ -128,6 +128,16 @@ public class ComponentTests
         }
     }
 
+    [Fact]
+    public void C2_CutMesh_PlaneThroughVertices_PutsTheCutPointsOnThoseVertices()
+    {
+        // The plane holds the cube's left face: its vertices fall on side 0 and their edges are cut from the plane.
+        new LBMeshCutter().CutMesh(Cube(), new Plane(Vector3.right, new Vector3(-0.5f, 0, 0)), out Mesh below, out Mesh above, Vector2.zero, Vector2.one, true, true);
+
+        Assert.All(below.vertices, p => Assert.Equal(-0.5f, p.x, 4));
+        Assert.Equal(-0.5f, above.bounds.min.x, 4);
+    }
+
     static GameObject Cuttable(Vector3 position, float discardMinMass)
     {
         var go = new GameObject("Cake");
