@@ -254,6 +254,10 @@ public class LBDragRigidBody : MonoBehaviour {
 
 	private void OnDrag( Vector2 delta )
 	{
+		// As in OnPress, only the touch that owns the drag moves the target.
+		if( mCurrentTouchID != UICamera.currentTouchID ) {
+			return;
+		}
 		// 存储屏幕手势位置
 		mCurScreenPos = UICamera.currentTouch.pos;
 		// 手势位置在相机近截面的深度就是相机近截面的位置

@@ -216,6 +216,27 @@ public class ComponentTests
         Assert.True(rb.useGravity);
     }
 
+    [Fact]
+    public void C3_DragRigidBody_ASecondFingerMovingOnTheBody_LeavesTheDragToTheFirst()
+    {
+        Engine.Fresh();
+        MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<UICamera>();
+        var box = new GameObject("Box");
+        box.AddComponent<BoxCollider>();
+        box.AddComponent<Rigidbody>();
+        box.AddComponent<LBDragRigidBody>();
+        StandIn.Frame();
+
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(320, 568), TouchPhase.Began));
+        StandIn.Frame();
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(420, 568), TouchPhase.Moved), StandIn.MakeTouch(1, new Vector2(320, 568), TouchPhase.Began));
+        StandIn.Frame();
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(420, 568), TouchPhase.Moved), StandIn.MakeTouch(1, new Vector2(220, 568), TouchPhase.Moved));
+        StandIn.Frames(0.5f);
+
+        Assert.True(box.transform.position.x > 0.5f, "box at " + box.transform.position);
+    }
+
     // ---- C4 drawing board ----
 
     [Fact]
