@@ -283,10 +283,10 @@ public class LBDrawingboard : MonoBehaviour
                     RenderToTexture(mRenderTexture, PaintBrush, new Vector2(extruePos.x * TextureWith, (1 - extruePos.y) * TextureHeigth), color, scale);
                 }
                 // 进行完成计算
-                int tileXPos = (int)(extruePos.x / mTileLocationSize.x);
+                int tileXPos = Mathf.Min((int)(extruePos.x / mTileLocationSize.x), FillTileNum - 1);
                 // Turns UV into a tile index. With 10 tiles, UV (0.25, 0.73) falls in column 2,
-                // row 7, index 72.
-                int tileYPos = (int)(extruePos.y / mTileLocationSize.y);
+                // row 7, index 72. A UV of 1 on the far edge counts in the last column or row.
+                int tileYPos = Mathf.Min((int)(extruePos.y / mTileLocationSize.y), FillTileNum - 1);
                 int location = tileYPos * FillTileNum + tileXPos;
                 // Each tile counts once, so repeated strokes over the same tile do not raise
                 // coverage.

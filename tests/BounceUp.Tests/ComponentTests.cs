@@ -268,6 +268,11 @@ public class ComponentTests
 
         draw.Clear();
         Assert.False(draw.IsFinishDraw(0.01f));
+
+        // Within the circle limit a touch on the board's top edge (uv y 1) counts in the top row of tiles.
+        draw.IsCircleLimit = true;
+        Assert.True(draw.DrawPoint(new Ray(new Vector3(0, 1, -10), Vector3.forward), Color.red, Vector2.one));
+        Assert.True(draw.IsFinishDraw(0.01f));
     }
 
     // ---- C5 fluid wave ----
