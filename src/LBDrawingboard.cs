@@ -151,6 +151,7 @@ public class LBDrawingboard : MonoBehaviour
         Material material = new Material(Shader.Find("LBShader/CoverDest"));
         material.color = color;
         Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.height), mNoneTexture, material);
+        Destroy(material);
         GL.PopMatrix();
         RenderTexture.active = previousRenderTexture;
     }
