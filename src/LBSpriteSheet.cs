@@ -102,6 +102,24 @@ public class LBSpriteSheet : MonoBehaviour
     }
 
     /// <summary>
+    /// Destroys what this instance made: the frame textures cut by ResetTextures and the material
+    /// and mesh copies that .material and .mesh made for this renderer and filter.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (this.mSegmentTextures == null)
+        {
+            return;
+        }
+        for (int i = 0; i < this.mSegmentTextures.Length; ++i)
+        {
+            Destroy(this.mSegmentTextures[i]);
+        }
+        Destroy(this.mMeshRender.material);
+        Destroy(this.mMeshFilter.mesh);
+    }
+
+    /// <summary>
     /// 必要的零件测试
     /// </summary>
     protected void NecessaryPartsTest()

@@ -397,15 +397,25 @@ public class ComponentTests
         sprite.RollingSpeedX = 1;
 
         var seen = new List<Color>();
+        var frames = new List<Texture2D>();
         for (int i = 0; i < 4; i++)
         {
             StandIn.Frame(0.25f);
             var frame = (Texture2D)go.GetComponent<MeshRenderer>().material.mainTexture;
             Assert.Equal(2, frame.width);
             seen.Add(frame.GetPixels()[0]);
+            frames.Add(frame);
         }
         Assert.Equal(new[] { Color.green, Color.blue, Color.white, Color.red }, seen);
         Assert.Equal(1f, go.GetComponent<MeshRenderer>().material.mainTextureOffset.x, 4);
+
+        // Destroying the object destroys the frames it cut and its own material and mesh copies.
+        Material material = go.GetComponent<MeshRenderer>().material;
+        Mesh mesh = go.GetComponent<MeshFilter>().mesh;
+        Object.Destroy(go);
+        StandIn.Frames(0.1f);
+        Assert.All(frames, f => Assert.True(f == null));
+        Assert.True(material == null && mesh == null);
     }
 
     // ---- C9 animation wrapper ----
