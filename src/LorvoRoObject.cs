@@ -362,10 +362,11 @@ public class LorvoRoObject : MonoBehaviour
     //更新变化
     protected void UpdateTransform()
     {
-        // The visible object follows the main point, including its scale.
+        // The visible object follows the main point, including its scale. The point's scale is
+        // local to the root, a sibling of this object, so the root's scale is applied as well.
         transform.position = mMainRigidbody.transform.position;
         transform.rotation = mMainRigidbody.transform.rotation;
-        transform.localScale = mMainRigidbody.transform.localScale;
+        transform.localScale = Vector3.Scale(ReferencePointRoot.transform.localScale, mMainRigidbody.transform.localScale);
     }
 
     //关联刚体

@@ -476,6 +476,19 @@ public class ComponentTests
         Assert.True(jelly.transform.position.y > y + 0.05f, "jelly at " + jelly.transform.position);
     }
 
+    [Fact]
+    public void C10_LorvoRoObject_PlacedAtScaleTwo_KeepsItsScale()
+    {
+        Engine.Fresh();
+        var jelly = new GameObject("Jelly");
+        jelly.transform.localScale = new Vector3(2, 2, 2);
+        jelly.AddComponent<MeshFilter>().sharedMesh = Faces(1, false, -Vector3.forward);
+        jelly.AddComponent<LorvoRoObject>();
+        StandIn.Frames(0.1f);
+
+        Near(new Vector3(2, 2, 2), jelly.transform.localScale);
+    }
+
     // ---- C13 static splash ----
 
     // The plainest PNG: 6 x 8 pixels, 8-bit grey, one IDAT, every row filter 0.
