@@ -128,6 +128,16 @@ public class ComponentTests
         }
     }
 
+    [Fact]
+    public void C2_CutMesh_PlaneThroughVertices_PutsTheCutPointsOnThoseVertices()
+    {
+        // The plane holds the cube's left face: its vertices fall on side 0 and their edges are cut from the plane.
+        new LBMeshCutter().CutMesh(Cube(), new Plane(Vector3.right, new Vector3(-0.5f, 0, 0)), out Mesh below, out Mesh above, Vector2.zero, Vector2.one, true, true);
+
+        Assert.All(below.vertices, p => Assert.Equal(-0.5f, p.x, 4));
+        Assert.Equal(-0.5f, above.bounds.min.x, 4);
+    }
+
     static GameObject Cuttable(Vector3 position, float discardMinMass)
     {
         var go = new GameObject("Cake");
@@ -206,6 +216,27 @@ public class ComponentTests
         Assert.True(rb.useGravity);
     }
 
+    [Fact]
+    public void C3_DragRigidBody_ASecondFingerMovingOnTheBody_LeavesTheDragToTheFirst()
+    {
+        Engine.Fresh();
+        MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<UICamera>();
+        var box = new GameObject("Box");
+        box.AddComponent<BoxCollider>();
+        box.AddComponent<Rigidbody>();
+        box.AddComponent<LBDragRigidBody>();
+        StandIn.Frame();
+
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(320, 568), TouchPhase.Began));
+        StandIn.Frame();
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(420, 568), TouchPhase.Moved), StandIn.MakeTouch(1, new Vector2(320, 568), TouchPhase.Began));
+        StandIn.Frame();
+        StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(420, 568), TouchPhase.Moved), StandIn.MakeTouch(1, new Vector2(220, 568), TouchPhase.Moved));
+        StandIn.Frames(0.5f);
+
+        Assert.True(box.transform.position.x > 0.5f, "box at " + box.transform.position);
+    }
+
     // ---- C4 drawing board ----
 
     [Fact]
@@ -237,6 +268,11 @@ public class ComponentTests
 
         draw.Clear();
         Assert.False(draw.IsFinishDraw(0.01f));
+
+        // Within the circle limit a touch on the board's top edge (uv y 1) counts in the top row of tiles.
+        draw.IsCircleLimit = true;
+        Assert.True(draw.DrawPoint(new Ray(new Vector3(0, 1, -10), Vector3.forward), Color.red, Vector2.one));
+        Assert.True(draw.IsFinishDraw(0.01f));
     }
 
     // ---- C5 fluid wave ----
@@ -361,15 +397,25 @@ public class ComponentTests
         sprite.RollingSpeedX = 1;
 
         var seen = new List<Color>();
+        var frames = new List<Texture2D>();
         for (int i = 0; i < 4; i++)
         {
             StandIn.Frame(0.25f);
             var frame = (Texture2D)go.GetComponent<MeshRenderer>().material.mainTexture;
             Assert.Equal(2, frame.width);
             seen.Add(frame.GetPixels()[0]);
+            frames.Add(frame);
         }
         Assert.Equal(new[] { Color.green, Color.blue, Color.white, Color.red }, seen);
         Assert.Equal(1f, go.GetComponent<MeshRenderer>().material.mainTextureOffset.x, 4);
+
+        // Destroying the object destroys the frames it cut and its own material and mesh copies.
+        Material material = go.GetComponent<MeshRenderer>().material;
+        Mesh mesh = go.GetComponent<MeshFilter>().mesh;
+        Object.Destroy(go);
+        StandIn.Frames(0.1f);
+        Assert.All(frames, f => Assert.True(f == null));
+        Assert.True(material == null && mesh == null);
     }
 
     // ---- C9 animation wrapper ----
@@ -428,6 +474,19 @@ public class ComponentTests
         body.Jump(50);
         StandIn.Frames(0.1f);
         Assert.True(jelly.transform.position.y > y + 0.05f, "jelly at " + jelly.transform.position);
+    }
+
+    [Fact]
+    public void C10_LorvoRoObject_PlacedAtScaleTwo_KeepsItsScale()
+    {
+        Engine.Fresh();
+        var jelly = new GameObject("Jelly");
+        jelly.transform.localScale = new Vector3(2, 2, 2);
+        jelly.AddComponent<MeshFilter>().sharedMesh = Faces(1, false, -Vector3.forward);
+        jelly.AddComponent<LorvoRoObject>();
+        StandIn.Frames(0.1f);
+
+        Near(new Vector3(2, 2, 2), jelly.transform.localScale);
     }
 
     // ---- C13 static splash ----
