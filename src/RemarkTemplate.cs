@@ -111,7 +111,7 @@ public class RemarkTemplate
 			msData.Add(template.key, template);
 			template = new RemarkTemplate();
 			template.key = "1011";
-			template.StartGarde = 0.94f;
+			template.StartGarde = 0.92f;
 			template.EndGarde = 0.98f;
 			template.StringTempKey = "@1015";
 			msData.Add(template.key, template);

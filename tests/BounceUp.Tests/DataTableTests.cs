@@ -38,6 +38,7 @@ public class DataTableTests
         Assert.Equal(13, RemarkTemplate.Lis().Count);
         Assert.Equal("@1005", RemarkTemplate.Tem("1001").StringTempKey);
         Assert.Equal(RemarkTemplate.Tem("1001").EndGarde, RemarkTemplate.Tem("1002").StartGarde);
+        Assert.Single(RemarkTemplate.Lis(), r => r.StartGarde <= 0.93f && 0.93f < r.EndGarde);
         Assert.Null(MapTemplate.Tem("1021"));
     }
 
