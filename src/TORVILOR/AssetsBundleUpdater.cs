@@ -192,6 +192,7 @@ namespace TORVILOR
 
 		public void ForceReplaceBundleFromStreamingAssets ()
 		{
+			AssetsBundlePathSetting.EnsureAllPath ();
 			Directory.Delete (AssetsBundlePathSetting.AssetsBundleRootPath, true);
 			AssetsBundlePathSetting.EnsureAllPath ();
 			//使用强制更新方式更新Streamingassets资源

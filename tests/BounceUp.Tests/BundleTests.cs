@@ -158,6 +158,16 @@ public class BundleTests : IDisposable
         Assert.False(File.Exists(Path.Combine(Persistent, "AssetsBundle", "stale.bundle")));
     }
 
+    [Fact]
+    public void C12_ForceReplace_FreshInstall_CopiesIntoANewFolder()
+    {
+        Fresh();
+        WriteBundle(Streaming, ("a.bundle", "a", false));
+        updater.ForceReplaceBundleFromStreamingAssets();
+
+        Assert.Equal("a", Read("a.bundle"));
+    }
+
     // Serves a folder on 127.0.0.1; each body is sent in two halves with a pause between, so progress shows.
     sealed class FolderServer : IDisposable
     {
