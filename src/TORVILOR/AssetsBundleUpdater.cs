@@ -220,6 +220,12 @@ namespace TORVILOR
 		{
 			//同步拷贝必须优先于异步
 			byte[] byteContent = ReadAllBytesFromStreamingAssets ("AssetsBundle/Manifest.json");
+			if (byteContent == null) {
+				mIsUpdating = false;
+				state.Performer.NextState = UpdaterState.None.ToString ();
+				if (onAssetsUpdateFinish != null) onAssetsUpdateFinish (false);
+				return;
+			}
 			mSourceManifest.Serialize (System.Text.Encoding.Default.GetString (byteContent));
 			mFileArray = CompareDiff (mSourceManifest);
 			if (mFileArray == null) {
