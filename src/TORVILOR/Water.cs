@@ -21,6 +21,7 @@ namespace TORVILOR
 
         protected Camera mRefractionCamera = null;
         protected Material mMaterial = null;
+        protected Mesh mMesh = null;
 
         void Awake() {
             mMaterial = GetComponent<MeshRenderer>().sharedMaterial;
@@ -34,11 +35,10 @@ namespace TORVILOR
         }
 
         void OnDestroy() {
-            var mf = GetComponent<MeshFilter>();
-            if (mf && mf.sharedMesh) {
+            if (mMesh) {
                 // The mesh from ResetMesh belongs to this component. DestroyImmediate is used
                 // because it also runs in edit mode.
-                DestroyImmediate(mf.sharedMesh);
+                DestroyImmediate(mMesh);
             }
         }
 
@@ -98,10 +98,12 @@ namespace TORVILOR
             }
 
             // 创建新实例
-            if (mf.sharedMesh == null) {
-                // The existing mesh is reused so repeated resets don't leak meshes.
-                mf.sharedMesh = new Mesh();
+            if (mMesh == null) {
+                // This component's own mesh is reused so repeated resets don't leak meshes; a mesh
+                // the filter held before (an asset or shared one) is left as it is.
+                mMesh = new Mesh();
             }
+            mf.sharedMesh = mMesh;
 
             // 复位
             mf.sharedMesh.Clear();

@@ -489,6 +489,25 @@ public class ComponentTests
         Assert.Equal(main.transform.position, refraction.transform.position);
     }
 
+    [Fact]
+    public void C14_Water_OnAFilterHoldingASharedMesh_BuildsItsOwn_AndLeavesTheSharedOneWhole()
+    {
+        Engine.Fresh();
+        MainCamera(new Vector3(0, 5, -10), new Vector3(20, 0, 0));
+        Mesh shared = Faces(1, false, Vector3.up);
+        var go = new GameObject("Lake");
+        go.AddComponent<MeshFilter>().sharedMesh = shared;
+        go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("TORVILOR/Water"));
+        go.AddComponent<Water>();
+        StandIn.Frame();
+        Assert.Equal(11 * 11, go.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+
+        Object.Destroy(go);
+        StandIn.Frame();
+        Assert.True(shared);
+        Assert.Equal(4, shared.vertices.Length);
+    }
+
     // ---- C15 camera followers ----
 
     [Fact]
