@@ -40,6 +40,11 @@ namespace TORVILOR
                 // because it also runs in edit mode.
                 DestroyImmediate(mMesh);
             }
+            if (mRefractionCamera) {
+                // The refraction camera and its texture are made for this surface in OnWillRenderObject.
+                DestroyImmediate(mRefractionCamera.targetTexture);
+                DestroyImmediate(mRefractionCamera.gameObject);
+            }
         }
 
         //-------------------------
