@@ -327,6 +327,7 @@ namespace TORVILOR
 		{
 			if (onAssetsDownload != null)
 				onAssetsDownload (mFileIndex, ref mFileArray, BundleUpdateState.begin, null);
+			if (www != null) www.Dispose ();
 			www = new WWW (mWebServiceAddress + mFileArray [mFileIndex].key);
 			yield return www;
 			if (www.error != null) {

@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.WWW: a GET of an http(s) URL, a file:// URL or a plain file path, run on the thread
 // pool and finishing off the main thread. A coroutine may yield it (it is a CustomYieldInstruction) or a caller may
 // poll isDone. error is null on success, the exception's message on a failure, and "404 Not Found" and the like for
-// an HTTP status that is not 2xx; bytes is then null (an empty array while the download runs).
+// an HTTP status that is not 2xx; bytes is then null (an empty array while the download runs). Dispose aborts a
+// download still running and drops its bytes.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -19,6 +20,7 @@ namespace UnityEngine
         long mReceived, mLength;
         byte[] mBytes;
         string mError;
+        readonly CancellationTokenSource mAbort = new CancellationTokenSource();
 
         public WWW(string url)
         {
@@ -45,6 +47,12 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return !mDone; } }
 
+        public void Dispose()
+        {
+            mAbort.Cancel();
+            mBytes = null;
+        }
+
         async Task Fetch(string address)
         {
             try
@@ -65,7 +73,7 @@ namespace UnityEngine
 
         async Task FetchHttp(string address)
         {
-            using (HttpResponseMessage response = await sClient.GetAsync(address, HttpCompletionOption.ResponseHeadersRead))
+            using (HttpResponseMessage response = await sClient.GetAsync(address, HttpCompletionOption.ResponseHeadersRead, mAbort.Token))
             {
                 if (!response.IsSuccessStatusCode)
                 {
@@ -78,7 +86,7 @@ namespace UnityEngine
                 {
                     byte[] buffer = new byte[16384];
                     int n;
-                    while ((n = await body.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                    while ((n = await body.ReadAsync(buffer, 0, buffer.Length, mAbort.Token)) > 0)
                     {
                         data.Write(buffer, 0, n);
                         Interlocked.Add(ref mReceived, n);
