@@ -201,6 +201,8 @@ namespace TORVILOR
         {
           if (Time.realtimeSinceStartup - realtimeSinceStartup > 3f)
           {
+            wWW.Dispose();
+
             Destroy(texture2D);
 
             return null;
@@ -208,6 +210,8 @@ namespace TORVILOR
         }
 
         texture2D.LoadImage(wWW.bytes);
+
+        wWW.Dispose();
 
         return texture2D;
       }
