@@ -241,6 +241,11 @@ namespace TORVILOR
           Destroy(material.mainTexture);
         }
 
+        // The quad's mesh and material were made in Awake, so they go with it too.
+        Destroy(mSplashQuad.GetComponent<MeshFilter>().sharedMesh);
+
+        Destroy(material);
+
         Destroy(base.gameObject);
       });
     }
