@@ -192,6 +192,7 @@ namespace TORVILOR
 
 		public void ForceReplaceBundleFromStreamingAssets ()
 		{
+			AssetsBundlePathSetting.EnsureAllPath ();
 			Directory.Delete (AssetsBundlePathSetting.AssetsBundleRootPath, true);
 			AssetsBundlePathSetting.EnsureAllPath ();
 			//使用强制更新方式更新Streamingassets资源
@@ -219,6 +220,12 @@ namespace TORVILOR
 		{
 			//同步拷贝必须优先于异步
 			byte[] byteContent = ReadAllBytesFromStreamingAssets ("AssetsBundle/Manifest.json");
+			if (byteContent == null) {
+				mIsUpdating = false;
+				state.Performer.NextState = UpdaterState.None.ToString ();
+				if (onAssetsUpdateFinish != null) onAssetsUpdateFinish (false);
+				return;
+			}
 			mSourceManifest.Serialize (System.Text.Encoding.Default.GetString (byteContent));
 			mFileArray = CompareDiff (mSourceManifest);
 			if (mFileArray == null) {
@@ -320,6 +327,7 @@ namespace TORVILOR
 		{
 			if (onAssetsDownload != null)
 				onAssetsDownload (mFileIndex, ref mFileArray, BundleUpdateState.begin, null);
+			if (www != null) www.Dispose ();
 			www = new WWW (mWebServiceAddress + mFileArray [mFileIndex].key);
 			yield return www;
 			if (www.error != null) {

@@ -201,6 +201,8 @@ namespace TORVILOR
         {
           if (Time.realtimeSinceStartup - realtimeSinceStartup > 3f)
           {
+            wWW.Dispose();
+
             Destroy(texture2D);
 
             return null;
@@ -208,6 +210,8 @@ namespace TORVILOR
         }
 
         texture2D.LoadImage(wWW.bytes);
+
+        wWW.Dispose();
 
         return texture2D;
       }
@@ -236,6 +240,11 @@ namespace TORVILOR
           // seconds.
           Destroy(material.mainTexture);
         }
+
+        // The quad's mesh and material were made in Awake, so they go with it too.
+        Destroy(mSplashQuad.GetComponent<MeshFilter>().sharedMesh);
+
+        Destroy(material);
 
         Destroy(base.gameObject);
       });
