@@ -10,7 +10,7 @@ public class NCUtils : MonoBehaviour
 
     public static void ShareMore(string text = null, string url = null, string imagePath = null)
     {
-		WJUtils.SharePhoto(imagePath, text, "YOUR_FACEBOOK_APP_ID");
+		WJUtils.SharePhoto(imagePath, url == null ? text : text + " " + url, "YOUR_FACEBOOK_APP_ID");
     }
 
 }

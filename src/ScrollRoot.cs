@@ -43,7 +43,7 @@ public class ScrollRoot : MonoBehaviour
 		this.mTotalLength = (float)this.mNodeCount * this.CellGap;
 		obj.transform.SetParent(base.transform);
 		obj.transform.localScale = new Vector3(this.defaultScale, this.defaultScale, this.defaultScale);
-		obj.transform.SetPositionAndRotation(new Vector3(this.CellGap * (float)this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
+		obj.transform.SetLocalPositionAndRotation(new Vector3(this.CellGap * (float)this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
 	}
 
 	public void DragBegin()
@@ -87,7 +87,7 @@ public class ScrollRoot : MonoBehaviour
 		int num = (int)(0.5f - (this.mTrans.localPosition.x + x) / this.CellGap);
 		num = Mathf.Clamp(num, 0, this.mNodeCount - 1);
 		this.mTrans.DOKill(false);
-		this.mTrans.DOLocalMoveX((float)(-num) * this.CellGap, Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(this.mTrans.position.x, -this.mTotalLength, 0f) - Mathf.Abs((float)(-num) * this.CellGap)) * 0.2f, 0.15f, 0.6f), false).SetEase(Ease.OutSine);
+		this.mTrans.DOLocalMoveX((float)(-num) * this.CellGap, Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(this.mTrans.localPosition.x, -this.mTotalLength, 0f) - Mathf.Abs((float)(-num) * this.CellGap)) * 0.2f, 0.15f, 0.6f), false).SetEase(Ease.OutSine);
 	}
 
 	public event Action<int> onEnter = null;

@@ -420,7 +420,7 @@ public class UiTests : IDisposable
         FacebookEventHelper.LogCustomEvent("level_up", "level", "3");
         FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
 
-        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me, YOUR_FACEBOOK_APP_ID)", Log);
+        Assert.Contains("WJUtils.SharePhoto(/tmp/shot.png, Play with me http://example.com, YOUR_FACEBOOK_APP_ID)", Log);
         Assert.Contains("eventName:level_up - parameters:level,3", Log);
         Assert.Contains("price:0.99 - currency:USD", Log);
     }
