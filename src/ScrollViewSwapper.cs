@@ -174,7 +174,8 @@ public class ScrollViewSwapper : MonoBehaviour
     protected void DirtyTest()
     {
         // Order matters: all buffers are unlinked first, then ResetCellRegion clears every data's
-        // Buffer, so both sides of the link are empty before SwapperUpdate rebinds.
+        // Buffer, so both sides of the link are empty before SwapperUpdate rebinds. The unlinked
+        // items are parked out of view, so those not rebound show no stale data.
         if (IsDirty)
         {
             if (OnCreateSubItem == null)
@@ -185,6 +186,7 @@ public class ScrollViewSwapper : MonoBehaviour
 
             // 重置位置
             ResetCellRegion(true, true);
+            MoveInvalidItemBufferToOutSide();
 
 
             // ok 

@@ -65,7 +65,7 @@ public class WJNGUITools
         return sprite;
     }
 
-    private static void FadeOutChildren(GameObject go, float time, bool stopAllAction, bool inactive, GameObject inActiveGo)
+    private static void FadeOutChildren(GameObject go, float time, bool stopAllAction, ref bool inactive, GameObject inActiveGo)
     {
         if (!go.activeSelf)
             return;
@@ -98,8 +98,8 @@ public class WJNGUITools
                 {
                     inActiveGo.SetActive(false);                   
                 });
-                // Clearing the flag means only this first widget's tween ever deactivates the
-                // root. Nested widgets must not add a second callback.
+                // Clearing the flag, shared by reference with the whole walk, means only this first
+                // widget's tween ever deactivates the root. No other widget adds a second callback.
                 inactive = false;
             }
         }
@@ -107,17 +107,13 @@ public class WJNGUITools
         var trans = go.transform;
         for (int i = 0; i < trans.childCount; ++i)
         {
-            FadeOutChildren(trans.GetChild(i).gameObject, time, stopAllAction, inactive, inActiveGo);
-            // After the first child, siblings always get the flag as false. So only the first
-            // widget found down the first-child chain can deactivate the root. If that chain holds
-            // no widget, the root stays active.
-            inactive = false;
+            FadeOutChildren(trans.GetChild(i).gameObject, time, stopAllAction, ref inactive, inActiveGo);
         }
     }
 
     public static void FadeOutChildren(GameObject go, float time, bool stopAllAction = true, bool inactive = true)
     {
-        FadeOutChildren(go, time, stopAllAction, inactive, go);
+        FadeOutChildren(go, time, stopAllAction, ref inactive, go);
     }
 
     public static void FadeInChildren(GameObject go, float time, bool stopAllAction = true, bool active = true)
