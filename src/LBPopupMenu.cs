@@ -521,8 +521,11 @@ public class LBPopupMenu : MonoBehaviour
 			childTransform = m_horizontalOutSideGo.transform.Find(name);
 			if (childTransform != null)
 			{
+				// Detached at once, so the buttons left are laid out without it.
+				childTransform.parent = null;
 				GameObject.Destroy(childTransform.gameObject);
 			}
+			ResetHorizontalOutSideButtonsPosition();
 		}
 		else if ((index = ButtonVerticalOutSide.IndexOf(name)) != -1)
 		{
@@ -530,8 +533,11 @@ public class LBPopupMenu : MonoBehaviour
 			childTransform = m_verticalOutSideGo.transform.Find(name);
 			if (childTransform != null)
 			{
+				// Detached at once, so the buttons left are laid out without it.
+				childTransform.parent = null;
 				GameObject.Destroy(childTransform.gameObject);
 			}
+			ResetVerticalOutSideButtonsPosition();
 		}
 
 		CloseMenu();
