@@ -184,16 +184,24 @@ public class ComponentTests
 
     // ---- C3 drag a rigidbody ----
 
-    [Fact]
-    public void C3_DragRigidBody_PullsTheBodyTowardTheFinger_AndRestoresItsSettings()
+    // A box with a body and LBDragRigidBody at the centre of the view of a camera that takes NGUI touches.
+    static LBDragRigidBody DraggableBox()
     {
         Engine.Fresh();
         MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<UICamera>();
         var box = new GameObject("Box");
         box.AddComponent<BoxCollider>();
-        var rb = box.AddComponent<Rigidbody>();
+        box.AddComponent<Rigidbody>();
+        return box.AddComponent<LBDragRigidBody>();
+    }
+
+    [Fact]
+    public void C3_DragRigidBody_PullsTheBodyTowardTheFinger_AndRestoresItsSettings()
+    {
+        var drag = DraggableBox();
+        GameObject box = drag.gameObject;
+        var rb = box.GetComponent<Rigidbody>();
         rb.drag = 0.5f;
-        var drag = box.AddComponent<LBDragRigidBody>();
         var events = new List<string>();
         drag.OnTouchBegin += s => events.Add("begin");
         drag.OnMoving += s => events.Add("moving");
@@ -219,12 +227,7 @@ public class ComponentTests
     [Fact]
     public void C3_DragRigidBody_ASecondFingerMovingOnTheBody_LeavesTheDragToTheFirst()
     {
-        Engine.Fresh();
-        MainCamera(new Vector3(0, 0, -10), Vector3.zero).gameObject.AddComponent<UICamera>();
-        var box = new GameObject("Box");
-        box.AddComponent<BoxCollider>();
-        box.AddComponent<Rigidbody>();
-        box.AddComponent<LBDragRigidBody>();
+        GameObject box = DraggableBox().gameObject;
         StandIn.Frame();
 
         StandIn.SetTouches(StandIn.MakeTouch(0, new Vector2(320, 568), TouchPhase.Began));
