@@ -15,10 +15,10 @@ public class PUtils
 	{
 		string deviceUID = WJUtils.GetDeviceUID();
 		deviceUID = deviceUID.Substring(deviceUID.Length - 6, 6);
-		int num = Convert.ToInt32(deviceUID, 16);
-		num %= 2;
+		int uidValue = Convert.ToInt32(deviceUID, 16);
+		uidValue %= 2;
 		PUtils.GameABTeam team = PUtils.GameABTeam.NormalA;
-		if (num == 0)
+		if (uidValue == 0)
 		{
 			team = PUtils.GameABTeam.NormalA;
 		}
@@ -66,32 +66,32 @@ public class PUtils
 
 	public static T setGameState<T>() where T : Component
 	{
-		GameObject gameObject = GameObject.Find("GameState");
-		foreach (object obj in gameObject.transform)
+		GameObject gameState = GameObject.Find("GameState");
+		foreach (Transform child in gameState.transform)
 		{
-			UnityEngine.Object.Destroy(((Transform)obj).gameObject);
+			UnityEngine.Object.Destroy(child.gameObject);
 		}
-		GameObject gameObject2 = new GameObject("state");
-		gameObject2.transform.parent = gameObject.transform;
-		return gameObject2.AddComponent<T>();
+		GameObject state = new GameObject("state");
+		state.transform.parent = gameState.transform;
+		return state.AddComponent<T>();
 	}
 
 	public static void SetLogin()
 	{
-		string text = string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-		string[] array = PlayerPrefs.GetString("loginDate", "0-0-0").Split(new char[]
+		string today = string.Format("{0}-{1}-{2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+		string[] loginDate = PlayerPrefs.GetString(KEY_LOGIN_DATE, "0-0-0").Split(new char[]
 		{
 			'-'
 		});
-		if (!PlayerPrefs.HasKey("firstLoginDate"))
+		if (!PlayerPrefs.HasKey(KEY_FIRST_LOGIN_DATE))
 		{
-			PlayerPrefs.SetString("firstLoginDate", text);
+			PlayerPrefs.SetString(KEY_FIRST_LOGIN_DATE, today);
 			PlayerPrefs.Save();
 		}
-		if (DateTime.Now.Year > int.Parse(array[0]) || DateTime.Now.Month > int.Parse(array[1]) || DateTime.Now.Day > int.Parse(array[2]))
+		if (DateTime.Now.Year > int.Parse(loginDate[0]) || DateTime.Now.Month > int.Parse(loginDate[1]) || DateTime.Now.Day > int.Parse(loginDate[2]))
 		{
-			PlayerPrefs.SetInt("loginDays", PUtils.GetLoginDays() + 1);
-			PlayerPrefs.SetString("loginDate", text);
+			PlayerPrefs.SetInt(KEY_LOGIN_DAYS, PUtils.GetLoginDays() + 1);
+			PlayerPrefs.SetString(KEY_LOGIN_DATE, today);
 			PlayerPrefs.Save();
 		}
 		PUtils.Track_AF_Login();
@@ -99,12 +99,12 @@ public class PUtils
 
 	public static void Track_AF_Login()
 	{
-		string[] array = PlayerPrefs.GetString("firstLoginDate", "0-0-0").Split(new char[]
+		string[] firstLoginDate = PlayerPrefs.GetString(KEY_FIRST_LOGIN_DATE, "0-0-0").Split(new char[]
 		{
 			'-'
 		});
-		DateTime t = new DateTime(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
-		TimeSpan timeSpan = DateTime.Now - t;
+		DateTime firstLogin = new DateTime(int.Parse(firstLoginDate[0]), int.Parse(firstLoginDate[1]), int.Parse(firstLoginDate[2]));
+		TimeSpan timeSpan = DateTime.Now - firstLogin;
 		if (timeSpan.Days == 1 && PlayerPrefs.GetInt("Day 1 Retained", 0) == 0)
 		{
 			PlayerPrefs.SetInt("Day 1 Retained", 1);
@@ -133,7 +133,7 @@ public class PUtils
 
 	public static int GetLoginDays()
 	{
-		return PlayerPrefs.GetInt("loginDays", 0);
+		return PlayerPrefs.GetInt(KEY_LOGIN_DAYS, 0);
 	}
 
 	public static bool IsUnlockSkinShowDialog(string key)
@@ -162,7 +162,7 @@ public class PUtils
 	{
 		if (PUtils.Vibration)
 		{
-			WJUtils.CallAction_Void(117, string.Empty);
+			WJUtils.CallAction_Void(_ACTION_VOID_VIBRATE, string.Empty);
 		}
 	}
 

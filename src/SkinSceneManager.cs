@@ -47,22 +47,22 @@ public class SkinSceneManager : PBase
 		base.SuperStart();
 		this.OnBannerShow();
 		this.m_SkinList = new List<SkinSceneManager.SkinInfo>();
-		UnityEngine.Object[] array = Resources.LoadAll("Entities/Character/Prefab");
-		int num = 0;
-		foreach (UnityEngine.Object @object in array)
+		UnityEngine.Object[] prefabs = Resources.LoadAll("Entities/Character/Prefab");
+		int index = 0;
+		foreach (UnityEngine.Object prefab in prefabs)
 		{
-			num++;
-			GameObject model = UnityEngine.Object.Instantiate(@object) as GameObject;
-			model.name = @object.name;
-			this.SetObjectMaterial(model, string.Format("Sphere_{0:D2}_Gray", num));
+			index++;
+			GameObject model = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			model.name = prefab.name;
+			this.SetObjectMaterial(model, string.Format("Sphere_{0:D2}_Gray", index));
 			SkinSceneManager.SkinInfo skinInfo = new SkinSceneManager.SkinInfo();
 			skinInfo.Model = model;
 			SkinTemplate skin = SkinTemplate.Tem(new object[]
 			{
-				@object.name
+				prefab.name
 			});
 			skinInfo.IsUnlock = SkinSceneManager.GetSkinState(skin, out skinInfo.UnlockTxt);
-			skinInfo.Index = num;
+			skinInfo.Index = index;
 			this.m_SkinList.Add(skinInfo);
 		}
 		this.m_SkinList.Sort((SkinSceneManager.SkinInfo x, SkinSceneManager.SkinInfo y) => x.Index - y.Index);
@@ -72,16 +72,16 @@ public class SkinSceneManager : PBase
 		});
 		this.m_ScrollRoot.onEnter += this.OnCharacterEnterSelectRegion;
 		this.m_ScrollRoot.onExit += this.OnCharacterExitSelectRegion;
-		GameObject gameObject = WJUtils.FindGameObjectByName(GameObject.Find("UI Root"), "TouchEvent");
-		NGUIEventDelegate component = gameObject.GetComponent<NGUIEventDelegate>();
-		component.OnTouchBegin += this.OnDragRootBegin;
-		component.OnMoving += this.OnDragRoot;
-		component.OnTouchEnd += this.OnDragRootEnd;
+		GameObject touchEvent = WJUtils.FindGameObjectByName(GameObject.Find("UI Root"), "TouchEvent");
+		NGUIEventDelegate touchDelegate = touchEvent.GetComponent<NGUIEventDelegate>();
+		touchDelegate.OnTouchBegin += this.OnDragRootBegin;
+		touchDelegate.OnMoving += this.OnDragRoot;
+		touchDelegate.OnTouchEnd += this.OnDragRootEnd;
 		this.MoveToSelectSkin();
 		Common.PlaySoundEffect("Common:button");
 		this.SetUnlockSkinHavedWatch();
 		TopGdprTips.ButtonShow = false;
-		if (Gdpr.IsEu() && (!Gdpr.GetChoose("ANALYTICS") || !Gdpr.GetChoose("ADVERTISING")))
+		if (Gdpr.IsEu() && (!Gdpr.GetChoose(Gdpr.ANALYTICS) || !Gdpr.GetChoose(Gdpr.ADVERTISING)))
 		{
 			TopGdprTips.ButtonShow = true;
 		}
@@ -96,8 +96,7 @@ public class SkinSceneManager : PBase
 			{
 				key
 			});
-			bool flag = PUtils.GetLoginDays() >= skinTemplate.unlcokValue;
-			if (flag)
+			if (PUtils.GetLoginDays() >= skinTemplate.unlcokValue)
 			{
 				PUtils.SetNewSkinHavedWatch(skinTemplate.key);
 			}
@@ -133,8 +132,7 @@ public class SkinSceneManager : PBase
 			{
 				"@1015"
 			}).text, unlcokValue);
-			string str = unlockTxt;
-			unlockTxt = str + "\n" + PUtils.GetLoginDays() + "/" + unlcokValue;
+			unlockTxt = unlockTxt + "\n" + PUtils.GetLoginDays() + "/" + unlcokValue;
 			result = (PUtils.GetLoginDays() >= unlcokValue);
 		}
 		return result;

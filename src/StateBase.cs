@@ -465,8 +465,8 @@ public abstract class StateBase : MonoBehaviour
             return;
         }
 
-        bool analytics = Gdpr.GetChoose("ANALYTICS");
-        bool advert = Gdpr.GetChoose("ADVERTISING");
+        bool analytics = Gdpr.GetChoose(Gdpr.ANALYTICS);
+        bool advert = Gdpr.GetChoose(Gdpr.ADVERTISING);
 
         if (analytics && advert){
             return;
