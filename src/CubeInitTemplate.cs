@@ -12,17 +12,17 @@ public partial class CubeInitTemplate
     {
         Dic();
 
-        string str = "";
+        string findKey = "";
         foreach (var key in keys)
         {
-            str += key.ToString() + ":";
+            findKey += key.ToString() + ":";
         }
 
         List<CubeInitTemplate> list = new List<CubeInitTemplate>();
 
         foreach (KeyValuePair<string, CubeInitTemplate> pair in msData)
         {
-            if ((pair.Key + ":").StartsWith(str))
+            if ((pair.Key + ":").StartsWith(findKey))
             {
                 list.Add(pair.Value);
             }

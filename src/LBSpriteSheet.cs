@@ -155,8 +155,8 @@ public class LBSpriteSheet : MonoBehaviour
     protected void ResetTextures()
     {
         this.mSpriteSheetIndex = 0;
-        int num = this.TileX * this.TileY;
-        this.mSegmentTextures = new Texture2D[num];
+        int tileCount = this.TileX * this.TileY;
+        this.mSegmentTextures = new Texture2D[tileCount];
 
         Texture2D tex = (Texture2D)this.mMeshRender.material.mainTexture;
         int tilePixelX = tex.width / this.TileX;

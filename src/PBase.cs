@@ -104,19 +104,19 @@ public class PBase : MonoBehaviour
 
 	protected void OpenTheMultiTouch()
 	{
-		UICamera[] array = UnityEngine.Object.FindObjectsOfType<UICamera>();
-		for (int i = 0; i < array.Length; i++)
+		UICamera[] cameras = UnityEngine.Object.FindObjectsOfType<UICamera>();
+		for (int i = 0; i < cameras.Length; i++)
 		{
-			array[i].allowMultiTouch = true;
+			cameras[i].allowMultiTouch = true;
 		}
 	}
 
 	protected void CloseTheMultiTouch()
 	{
-		UICamera[] array = UnityEngine.Object.FindObjectsOfType<UICamera>();
-		for (int i = 0; i < array.Length; i++)
+		UICamera[] cameras = UnityEngine.Object.FindObjectsOfType<UICamera>();
+		for (int i = 0; i < cameras.Length; i++)
 		{
-			array[i].allowMultiTouch = false;
+			cameras[i].allowMultiTouch = false;
 		}
 	}
 

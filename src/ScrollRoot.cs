@@ -16,15 +16,15 @@ public class ScrollRoot : MonoBehaviour
 
 	private void ExcuteNodeEnterExitTest()
 	{
-		int num = (int)(0.5f - this.mTrans.localPosition.x / this.CellGap);
-		num = Mathf.Clamp(num, 0, this.mNodeCount - 1);
-		if (this.mLastEnterIndex != num)
+		int index = (int)(0.5f - this.mTrans.localPosition.x / this.CellGap);
+		index = Mathf.Clamp(index, 0, this.mNodeCount - 1);
+		if (this.mLastEnterIndex != index)
 		{
 			if (this.mLastEnterIndex != -1 && this.onExit != null)
 			{
 				this.onExit(this.mLastEnterIndex);
 			}
-			this.mLastEnterIndex = num;
+			this.mLastEnterIndex = index;
 			if (this.onEnter != null)
 			{
 				this.onEnter(this.mLastEnterIndex);
@@ -34,16 +34,16 @@ public class ScrollRoot : MonoBehaviour
 
 	public GameObject AddNode(string prefabPath)
 	{
-		this.mTotalLength = (float)this.mNodeCount * this.CellGap;
-		return WJUtils.InstantiatePrefab(prefabPath, new Vector3(this.CellGap * (float)this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f), base.gameObject);
+		this.mTotalLength = this.mNodeCount * this.CellGap;
+		return WJUtils.InstantiatePrefab(prefabPath, new Vector3(this.CellGap * this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f), base.gameObject);
 	}
 
 	public void AddNode(GameObject obj)
 	{
-		this.mTotalLength = (float)this.mNodeCount * this.CellGap;
+		this.mTotalLength = this.mNodeCount * this.CellGap;
 		obj.transform.SetParent(base.transform);
 		obj.transform.localScale = new Vector3(this.defaultScale, this.defaultScale, this.defaultScale);
-		obj.transform.SetLocalPositionAndRotation(new Vector3(this.CellGap * (float)this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
+		obj.transform.SetLocalPositionAndRotation(new Vector3(this.CellGap * this.mNodeCount++, 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
 	}
 
 	public void DragBegin()
@@ -53,15 +53,15 @@ public class ScrollRoot : MonoBehaviour
 
 	public void Move(float x)
 	{
-		float x2 = this.mTrans.localPosition.x;
-		x *= this.ScrollFactor / (float)Screen.height;
-		if (x2 <= -this.mTotalLength)
+		float posX = this.mTrans.localPosition.x;
+		x *= this.ScrollFactor / Screen.height;
+		if (posX <= -this.mTotalLength)
 		{
-			x *= 0.5f / (-this.mTotalLength - x2 + 1f);
+			x *= 0.5f / (-this.mTotalLength - posX + 1f);
 		}
-		else if (x2 > 0f)
+		else if (posX > 0f)
 		{
-			x *= 0.5f / (x2 + 1f);
+			x *= 0.5f / (posX + 1f);
 		}
 		this.mTrans.DOKill(false);
 		this.mTrans.localPosition += new Vector3(x, 0f, 0f);
@@ -70,24 +70,24 @@ public class ScrollRoot : MonoBehaviour
 	public void MoveToIndex(int index, bool immediate)
 	{
 		this.mTrans.DOKill(false);
-		Vector3 vector = new Vector3(-Mathf.Clamp(index, 0, this.mNodeCount - 1) * this.CellGap, 0f, 0f);
+		Vector3 target = new Vector3(-Mathf.Clamp(index, 0, this.mNodeCount - 1) * this.CellGap, 0f, 0f);
 		if (immediate)
 		{
-			this.mTrans.localPosition = vector;
+			this.mTrans.localPosition = target;
 		}
 		else
 		{
-			this.mTrans.DOLocalMove(vector, 0.6f, false).SetEase(Ease.OutSine);
+			this.mTrans.DOLocalMove(target, 0.6f, false).SetEase(Ease.OutSine);
 		}
 	}
 
 	public void Sprint(float x)
 	{
-		x *= this.InertiaForce * this.ScrollFactor / (float)Screen.height;
-		int num = (int)(0.5f - (this.mTrans.localPosition.x + x) / this.CellGap);
-		num = Mathf.Clamp(num, 0, this.mNodeCount - 1);
+		x *= this.InertiaForce * this.ScrollFactor / Screen.height;
+		int index = (int)(0.5f - (this.mTrans.localPosition.x + x) / this.CellGap);
+		index = Mathf.Clamp(index, 0, this.mNodeCount - 1);
 		this.mTrans.DOKill(false);
-		this.mTrans.DOLocalMoveX((float)(-num) * this.CellGap, Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(this.mTrans.localPosition.x, -this.mTotalLength, 0f) - Mathf.Abs((float)(-num) * this.CellGap)) * 0.2f, 0.15f, 0.6f), false).SetEase(Ease.OutSine);
+		this.mTrans.DOLocalMoveX(-index * this.CellGap, Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(this.mTrans.localPosition.x, -this.mTotalLength, 0f) - Mathf.Abs(-index * this.CellGap)) * 0.2f, 0.15f, 0.6f), false).SetEase(Ease.OutSine);
 	}
 
 	public event Action<int> onEnter = null;

@@ -11,37 +11,37 @@ public class TargetScript : MonoBehaviour
 	{
 		Vector3 position = Camera.main.WorldToScreenPoint(this.mTargetPos);
 		position.z = 0f;
-		Vector3 vector = UICamera.mainCamera.ScreenToWorldPoint(position);
-		base.transform.position = new Vector3(base.transform.position.x, vector.y, base.transform.position.z);
+		Vector3 worldPos = UICamera.mainCamera.ScreenToWorldPoint(position);
+		base.transform.position = new Vector3(base.transform.position.x, worldPos.y, base.transform.position.z);
 	}
 
 	public void RefreshTargetHeight()
 	{
 		this.TargetHeight = TargetScript.GetGameTargetHeight();
-		this.mTargetPos = new Vector3(0f, (float)this.TargetHeight, 0f);
+		this.mTargetPos = new Vector3(0f, this.TargetHeight, 0f);
 	}
 
 	public static int GetGameTargetHeight()
 	{
 		int gameLevel = GameManagers.instance.GetGameLevel();
-		string arg = string.Format("Card{0:D3}", gameLevel);
+		string cardKey = string.Format("Card{0:D3}", gameLevel);
 		int result;
-		if (GameCardTemplate.Dic().ContainsKey(arg) && PUtils.GetGameABTeam() == PUtils.GameABTeam.NormalA)
+		if (GameCardTemplate.Dic().ContainsKey(cardKey) && PUtils.GetGameABTeam() == PUtils.GameABTeam.NormalA)
 		{
 			result = GameCardTemplate.Tem(new object[]
 			{
-				arg
+				cardKey
 			}).target;
 		}
 		else
 		{
-			if (!GameCardHardTemplate.Dic().ContainsKey(arg) || PUtils.GetGameABTeam() != PUtils.GameABTeam.DefficB)
+			if (!GameCardHardTemplate.Dic().ContainsKey(cardKey) || PUtils.GetGameABTeam() != PUtils.GameABTeam.DefficB)
 			{
 				return 1000;
 			}
 			result = GameCardHardTemplate.Tem(new object[]
 			{
-				arg
+				cardKey
 			}).target;
 		}
 		return result;

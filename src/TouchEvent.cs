@@ -4,9 +4,9 @@ public class TouchEvent : MonoBehaviour
 {
 	private void Awake()
 	{
-		NGUIEventDelegate component = base.GetComponent<NGUIEventDelegate>();
-		component.OnMoving += this.OnTouchMoving;
-		component.OnSingleClick += this.OnItemClick;
+		NGUIEventDelegate touchDelegate = base.GetComponent<NGUIEventDelegate>();
+		touchDelegate.OnMoving += this.OnTouchMoving;
+		touchDelegate.OnSingleClick += this.OnItemClick;
 	}
 
 	private void Update()

@@ -144,9 +144,9 @@ namespace TORVILOR
       {
         // Taking the larger ratio makes the image cover the whole view and crop the overflow. With
         // a 2×1 view and a 1024×768 image, the ratio is 2/1024, so the quad is 2×1.5.
-        float num = Mathf.Max(worldPoint.y / (float)splashTexture.height, worldPoint.x / (float)splashTexture.width);
+        float scale = Mathf.Max(worldPoint.y / splashTexture.height, worldPoint.x / splashTexture.width);
 
-        mSplashQuad.transform.localScale = new Vector3(splashTexture.width, splashTexture.height) * num;
+        mSplashQuad.transform.localScale = new Vector3(splashTexture.width, splashTexture.height) * scale;
       }
       else
       {
@@ -185,45 +185,45 @@ namespace TORVILOR
       // A square screen picks the portrait image.
       string filename = (width > height) ? "Default-Landscape" : "Default-Portrait";
 
-      Texture2D texture2D = new Texture2D(2, 2, TextureFormat.RGB24, false);
+      Texture2D texture = new Texture2D(2, 2, TextureFormat.RGB24, false);
 
-      string text = Path.Combine(Application.streamingAssetsPath, sLastSplashPath, filename + ".png");
+      string imagePath = Path.Combine(Application.streamingAssetsPath, sLastSplashPath, filename + ".png");
 
-      if (text.Contains("://"))
+      if (imagePath.Contains("://"))
       {
-        WWW wWW = new WWW(text);
+        WWW www = new WWW(imagePath);
 
-        float realtimeSinceStartup = Time.realtimeSinceStartup;
+        float startTime = Time.realtimeSinceStartup;
 
         // This blocks the main thread for up to 3 seconds. On timeout the quad is shown without a
         // texture.
-        while (!wWW.isDone)
+        while (!www.isDone)
         {
-          if (Time.realtimeSinceStartup - realtimeSinceStartup > 3f)
+          if (Time.realtimeSinceStartup - startTime > 3f)
           {
-            wWW.Dispose();
+            www.Dispose();
 
-            Destroy(texture2D);
+            Destroy(texture);
 
             return null;
           }
         }
 
-        texture2D.LoadImage(wWW.bytes);
+        texture.LoadImage(www.bytes);
 
-        wWW.Dispose();
+        www.Dispose();
 
-        return texture2D;
+        return texture;
       }
 
-      if (File.Exists(text))
+      if (File.Exists(imagePath))
       {
-        texture2D.LoadImage(File.ReadAllBytes(text));
+        texture.LoadImage(File.ReadAllBytes(imagePath));
 
-        return texture2D;
+        return texture;
       }
 
-      Destroy(texture2D);
+      Destroy(texture);
 
       return null;
     }
