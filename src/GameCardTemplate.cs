@@ -1286,16 +1286,11 @@ public class GameCardTemplate
                 stringBuilder.Append(":").Append(keys[i].ToString());
             }
         }
-        GameCardTemplate result1;
         // Lookup uses the dictionary's default string comparer: an exact, case-sensitive, ordinal
         // match with no trimming. "Card007" is found, but "card007", "Card7" and "Card:007" are
         // not. The number 7 passed alone becomes "7", which is not a key either, so numbers must
         // be formatted with the "Card" prefix and three-digit zero padding first.
-        if (msData.TryGetValue(stringBuilder.ToString(), out result1))
-        {
-            result = result1;
-        }
-        else
+        if (!msData.TryGetValue(stringBuilder.ToString(), out result))
         {
             // A missing key gives null rather than an exception, so callers must check before
             // reading any field.

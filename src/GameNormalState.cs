@@ -36,7 +36,7 @@ public class GameNormalState : StateBase
 			Common.PlaySoundEffect("SFX:death");
 			return;
 		}
-		if (this.mSphereTramsform.position.y > (float)this.mTargetScript.TargetHeight && !this.mGameOver)
+		if (this.mSphereTramsform.position.y > this.mTargetScript.TargetHeight && !this.mGameOver)
 		{
 			this.mGameOver = true;
 			this.HidePauseButton();
@@ -95,8 +95,7 @@ public class GameNormalState : StateBase
 		Debug.Log("------on collision enter-----");
 		this.mIsBounce = false;
 		this.mIsMiddle = false;
-		GameManagers instance = GameManagers.instance;
-		this.mSphereMove.velocity.x = instance.VX;
+		this.mSphereMove.velocity.x = GameManagers.instance.VX;
 		this.mSphereMove.velocity.y = this.GetOnCollisionVelocityY(collisionInfo);
 		this.InitFracturedObject(collisionInfo, true);
 		this.CreatLabel();

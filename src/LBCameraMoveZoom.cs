@@ -580,7 +580,7 @@ public class LBCameraMoveZoom : MonoBehaviour
         mGroundPlane.Raycast(ray, out fdis);
         targetPosInWorld = ray.GetPoint(fdis);
 
-        Vector2 currentTargetInViewPort = (Vector2)GetComponent<Camera>().WorldToViewportPoint(targetPosInWorld);
+        Vector2 currentTargetInViewPort = GetComponent<Camera>().WorldToViewportPoint(targetPosInWorld);
         Vector2 inRegionNextTargetInViewPort = new Vector2(Mathf.Clamp(currentTargetInViewPort.x, screenMinViewPort.x, screenMaxViewPort.x),
             Mathf.Clamp(currentTargetInViewPort.y, screenMinViewPort.y, screenMaxViewPort.y));
         // Nothing moves when the target is already inside the region; otherwise it is brought to

@@ -307,7 +307,7 @@ public class LBDrawingboard : MonoBehaviour
     {
         // Coverage is the share of tiles touched. For example, 63 of 100 tiles with passingRate
         // 0.6 returns true.
-        return (float)mCurFillCount / (float)mFillSign.Length >= passingRate;
+        return (float)mCurFillCount / mFillSign.Length >= passingRate;
     }
 
     /// <summary>

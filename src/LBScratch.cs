@@ -177,7 +177,7 @@ public class LBScratch : MonoBehaviour
     {
         if (emitter != null)
         {
-            emitter.transform.position = UICamera.mainCamera.ScreenToWorldPoint((Vector3)screenPosition);
+            emitter.transform.position = UICamera.mainCamera.ScreenToWorldPoint(screenPosition);
         }
     }
 

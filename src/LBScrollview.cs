@@ -56,7 +56,7 @@ public class LBScrollview : MonoBehaviour
 			center += mSubGridOffset;
 			
 			// 子节点的移动坐标
-			Vector3 delta = (Vector3)(mPullPoint - center) * 
+			Vector3 delta = (mPullPoint - center) * 
 				Mathf.Clamp(Time.deltaTime * (mIsAutoScroll ? AutoSpring : Spring), 0f, 1f);
 	        // Moves a fraction of the remaining gap each frame: with Spring 10 and a 0.02 s frame,
 	        // that is 20%. The clamp to 1 keeps a long frame from overshooting the pull point.

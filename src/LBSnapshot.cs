@@ -88,8 +88,8 @@ public class LBSnapshot : MonoBehaviour
 		m_snapshotTransform.localScale = Vector3.one;
 
 		Vector2 scale = m_snapshotBgDefaultScale;
-		float textureScale = (float)texture.width / (float)texture.height;
-		float areaScale = (float)m_textureMaxWidth / (float)m_textureMaxHeight;
+		float textureScale = (float)texture.width / texture.height;
+		float areaScale = (float)m_textureMaxWidth / m_textureMaxHeight;
 		float scaleX = textureScale / areaScale;
 		scale.x = scaleX;
 		scale.y = 1;

@@ -124,8 +124,7 @@ namespace TORVILOR
 					fileList.Add (new DownloadFile (item.Key, fp, item.Value.size));
 				}
 			}
-			DownloadFile[] array = fileList.Count > 0 ? fileList.ToArray () : null;
-			return array;
+			return fileList.Count > 0 ? fileList.ToArray () : null;
 		}
 
 		private static bool IsInsidePersistentPath (string path)

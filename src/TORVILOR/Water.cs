@@ -67,7 +67,7 @@ namespace TORVILOR
             uvs = new Vector2[uVert];
 
             Vector3 mid, size;
-            Vector2 uv = new Vector2(1f / (float)TileWidth, 1f / (float)TileHeight);
+            Vector2 uv = new Vector2(1f / TileWidth, 1f / TileHeight);
             size = new Vector3(TileWidth, 0, TileHeight) * TileScale;
             // Centres the plane on the object's origin.
             mid = -size / 2.0f;
@@ -76,7 +76,7 @@ namespace TORVILOR
             for (; traversal < uVert; traversal++) {
                 x = traversal % (TileWidth + 1);
                 y = traversal / (TileWidth + 1);
-                vertices[traversal] = mid + new Vector3((float)x * TileScale, 0, (float)y * TileScale);
+                vertices[traversal] = mid + new Vector3(x * TileScale, 0, y * TileScale);
                 // The UVs span 0..1 across the whole plane, not per tile.
                 uvs[traversal] = new Vector2(x * uv.x, y * uv.y);
             }
