@@ -1290,12 +1290,9 @@ public class GameCardTemplate
         // match with no trimming. "Card007" is found, but "card007", "Card7" and "Card:007" are
         // not. The number 7 passed alone becomes "7", which is not a key either, so numbers must
         // be formatted with the "Card" prefix and three-digit zero padding first.
-        if (!msData.TryGetValue(stringBuilder.ToString(), out result))
-        {
-            // A missing key gives null rather than an exception, so callers must check before
-            // reading any field.
-            result = null;
-        }
+        // A missing key gives null rather than an exception, so callers must check before
+        // reading any field.
+        msData.TryGetValue(stringBuilder.ToString(), out result);
         return result;
     }
     
